@@ -1,0 +1,66 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CustomerCommentIndicator : MonoBehaviour
+{
+		[SerializeField]
+		private UISprite commentFrame;
+		[SerializeField]
+		private UILabel commentLabel;
+		private bool isPlaying = false;
+
+		private const string SE_SHOW_COMMENT = "reach_target";
+
+		private Queue<string> messages = new Queue<string>();
+
+		public void Awake()
+		{
+		}
+
+		public void AppendComment(string comment)
+		{
+				messages.Enqueue(comment);
+				// Only one display coroutine runs; comments arriving during playback wait in the
+				// queue.
+				if (!isPlaying) {
+						StartCoroutine(ShowComment());
+				}
+		}
+
+		private IEnumerator ShowComment()
+		{
+				isPlaying = true;
+				while (messages.Count > 0) {
+						string comment = messages.Dequeue();
+						var seq = new Holoville.HOTween.Sequence(new Holoville.HOTween.SequenceParms().IntId(transform.GetInstanceID()));
+
+						commentLabel.text = comment;
+						commentLabel.width = commentFrame.width - 10; //吹き出し幅と釣り合わないので-10している
+						commentLabel.height = commentFrame.height;
+
+						commentFrame.alpha = 1;
+						commentFrame.transform.localScale = Util.SetY(Vector3.one, 0);
+
+						// The label slides in from one frame-width to the left and leaves one
+						// frame-width to the right.
+						commentLabel.transform.localPosition = Util.SetX(Vector3.zero, -commentFrame.width);
+
+						seq.Append(Holoville.HOTween.HOTween.To(commentFrame.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localScale", Vector3.one).Ease(Holoville.HOTween.EaseType.Linear)));
+						seq.Append(Holoville.HOTween.HOTween.To(commentLabel.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localPosition", Vector3.zero).Ease(Holoville.HOTween.EaseType.Linear)));
+						seq.AppendInterval(3);
+						seq.Append(Holoville.HOTween.HOTween.To(commentLabel.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localPosition", Util.SetX(Vector3.zero, commentFrame.width)).Ease(Holoville.HOTween.EaseType.Linear)));
+						seq.Append(Holoville.HOTween.HOTween.To(commentFrame.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localScale", Util.SetY(Vector3.one, 0)).Ease(Holoville.HOTween.EaseType.Linear)));
+						seq.AppendCallback(() =>
+						{
+								commentFrame.alpha = 0;
+						});
+						seq.Play();
+						NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/" + SE_SHOW_COMMENT));
+						// Each comment takes about 4.2s (0.3+0.3+3+0.3+0.3) before the next is
+						// dequeued.
+						yield return StartCoroutine(seq.WaitForCompletion());
+				}
+				isPlaying = false;
+		}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections;
+using System.IO;
+
+public class OpenCaptureDialogButton : DnMonoBehaviour
+{
+#pragma warning disable 0649
+	[SerializeField]
+	Transform dialogPrefab;
+	[SerializeField]
+	Transform uiRoot;
+#pragma warning restore 0649
+
+	public void OnClick()
+	{
+		StartCoroutine(OpenDialog());
+	}
+
+	IEnumerator OpenDialog()
+	{
+		// Any old file is deleted first, so the existence check only succeeds once the new capture
+		// has been written.
+		string filePath = Application.temporaryCachePath + "/debug_screenshot.png";
+
+		File.Delete(filePath);
+		Application.CaptureScreenshot(filePath);
+
+		float t = 0f;
+		float timeout = 5f;
+		// Time.deltaTime is added once per 0.1 s wait, so t counts frames, not seconds, and the 5
+		// timeout is not exactly 5 seconds. If the capture is never written, no dialog opens.
+		while(!File.Exists(filePath) && t < timeout)
+		{
+			t += Time.deltaTime;
+			yield return new WaitForSeconds(0.1f);
+		}
+		if(t < timeout)
+		{
+			Transform instance = Instantiate(dialogPrefab) as Transform;
+			instance.parent = uiRoot;
+			instance.localScale = Vector3.one;
+			instance.GetComponent<UIWidget>().SetAnchor(uiRoot);
+			var dialog = instance.gameObject.GetComponent<CaptureDialog>();
+			dialog.Setup(filePath, null);
+			dialog.Open();
+		}
+	}
+}
