@@ -1,0 +1,120 @@
+// The host's input and output: typed commands become taps, drags, scrolls, UI clicks, the back key
+// and frames, and the screen is printed as text (the renderer's stand-in).
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	/// <summary>Runs one typed command and returns the screen after it.</summary>
+	public static string Run(string line)
+	{
+		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string note = "";
+		switch (words.Length > 0 ? words[0] : "")
+		{
+		case "tap": Tap(Number(words, 1), Number(words, 2)); break;
+		case "drag": Drag(Number(words, 1), Number(words, 2)); break;
+		case "scroll": Engine.Scroll(Number(words, 1)); Engine.Step(); break;
+		case "click": note = Click(string.Join(" ", words.Skip(1))) ? "" : "(nothing to click)\n"; break;
+		case "back": Engine.PressKey(KeyCode.Escape); Engine.Step(); break;
+		case "alert": note = DnNativeDialogManager.PressButton((int)Number(words, 1)) ? "" : "(no alert)\n"; break;
+		case "wait": Wait(Number(words, 1)); break;
+		case "look": break;
+		default: note = "commands: tap X Y, drag DX DY, scroll D, click NAME, back, alert N, wait S, look, quit\n"; break;
+		}
+		return note + Look();
+	}
+
+	static float Number(string[] words, int index)
+	{
+		return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 0f;
+	}
+
+	public static void Wait(float seconds)
+	{
+		for (int i = 0; i < Mathf.CeilToInt(seconds / Engine.FrameSeconds); i++)
+		{
+			Engine.Step();
+		}
+	}
+
+	public static void Tap(float x, float y)
+	{
+		Engine.SetMouse(true, new Vector3(x, y, 0f));
+		Engine.Step();
+		Engine.SetMouse(false, new Vector3(x, y, 0f));
+		Engine.Step();
+	}
+
+	/// <summary>Presses at the screen's centre, moves by (dx, dy) over five frames and lets go.</summary>
+	public static void Drag(float dx, float dy)
+	{
+		Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		for (int i = 0; i <= 5; i++)
+		{
+			Engine.SetMouse(true, centre + new Vector3(dx, dy, 0f) * i / 5f);
+			Engine.Step();
+		}
+		Engine.SetMouse(false, centre + new Vector3(dx, dy, 0f));
+		Engine.Step();
+	}
+
+	/// <summary>The newest active object of that name.</summary>
+	public static GameObject Find(string name)
+	{
+		return UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject;
+	}
+
+	/// <summary>A UI click as NGUI's UICamera sends it: OnClick to the object; refused while TouchGuard is on.</summary>
+	public static bool Click(string name)
+	{
+		GameObject target = Find(name);
+		if (target == null || TouchGuard.IsGuarded)
+		{
+			return false;
+		}
+		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Engine.Step();
+		return true;
+	}
+
+	/// <summary>The screen as text: scene, game state, visible widgets and open native alerts.</summary>
+	public static string Look()
+	{
+		var text = new StringBuilder("== " + Application.loadedLevelName);
+		GameCore core = UnityEngine.Object.FindObjectOfType<GameCore>();
+		if (core != null)
+		{
+			text.Append(" | " + core.GameState);
+		}
+		text.AppendLine(TouchGuard.IsGuarded ? " | touch guarded" : "");
+		foreach (UIWidget widget in UnityEngine.Object.FindObjectsOfType<UIWidget>())
+		{
+			if (!widget.enabled || Alpha(widget) <= 0f)
+			{
+				continue;
+			}
+			string shown = widget is UILabel ? "\"" + ((UILabel)widget).text + "\"" : widget is UISprite ? "[" + ((UISprite)widget).spriteName + "]" : "";
+			text.AppendLine("  " + widget.name + " " + shown);
+		}
+		foreach (var alert in DnNativeDialogManager.OpenAlerts)
+		{
+			text.AppendLine("  ALERT " + alert.Title + " / " + alert.Message + " " + string.Join(" ", alert.Labels.Select((l, i) => i + ":" + l)));
+		}
+		return text.ToString();
+	}
+
+	static float Alpha(UIWidget widget)
+	{
+		float alpha = 1f;
+		for (Transform t = widget.transform; t != null; t = t.parent)
+		{
+			UIWidget w = t.GetComponent<UIWidget>();
+			alpha *= w != null ? w.alpha : 1f;
+		}
+		return alpha;
+	}
+}

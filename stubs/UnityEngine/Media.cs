@@ -1,0 +1,93 @@
+// Stand-in for the Unity engine (UnityEngine): not the engine, a plain replacement that lets the
+// game's scripts run in a console host. Audio, animation, renderers and particles as plain state;
+// playing a sound writes one console line.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length { get; set; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		double playedAt;
+		bool playing;
+		public AudioClip clip;
+		public bool mute, loop;
+		public float volume = 1f;
+		/// <summary>From Play until Stop, or until a non-looping clip's length has passed.</summary>
+		public bool isPlaying { get { return playing && clip != null && (loop || Time.timeAsDouble <= playedAt + clip.length); } }
+
+		public void Play()
+		{
+			if (clip == null) return;
+			playing = true;
+			playedAt = Time.timeAsDouble;
+			Console.WriteLine("[Audio] " + clip.name);
+		}
+		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
+		{
+			if (oneShot != null) Console.WriteLine("[Audio] " + oneShot.name);
+		}
+		public void Stop() { playing = false; }
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length { get; set; }
+	}
+
+	/// <summary>Legacy animation: named clips; a clip plays for its length (blank clips end at once).</summary>
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		AnimationClip playingClip;
+		double playedAt;
+		public AnimationClip clip;
+
+		public void AddClip(AnimationClip clip, string newName) { if (clip != null) clips[newName] = clip; }
+		public bool Play() { return Play(clip); }
+		public bool Play(string animation) { AnimationClip c; return clips.TryGetValue(animation, out c) && Play(c); }
+		bool Play(AnimationClip c)
+		{
+			if (c == null) return false;
+			playingClip = c;
+			playedAt = Time.timeAsDouble;
+			return true;
+		}
+		public void Stop() { playingClip = null; }
+		public bool isPlaying { get { return playingClip != null && Time.timeAsDouble - playedAt < playingClip.length; } }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+	}
+
+	public class LineRenderer : Renderer
+	{
+		public readonly List<Vector3> positions = new List<Vector3>();
+		public void SetVertexCount(int count)
+		{
+			while (positions.Count < count) positions.Add(Vector3.zero);
+			if (positions.Count > count) positions.RemoveRange(count, positions.Count - count);
+		}
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+	}
+
+	/// <summary>Particles as a count: Emit adds, Clear empties; Play/Stop switch it on and off.</summary>
+	public class ParticleSystem : Component
+	{
+		public float startSize = 1f, startSpeed = 5f;
+		public int particleCount { get; private set; }
+		public bool isPlaying { get; private set; }
+
+		public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = true; }
+		public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = false; }
+		public void Clear() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.particleCount = 0; }
+		public void Emit(int count) { particleCount += count; }
+	}
+}
