@@ -97,7 +97,7 @@ public static class Host
 			{
 				continue;
 			}
-			string shown = widget is UILabel ? "\"" + ((UILabel)widget).text + "\"" : widget is UISprite ? "[" + ((UISprite)widget).spriteName + "]" : "";
+			string shown = widget is UILabel ? "\"" + ((UILabel)widget).text + "\"" : widget is UISprite ? "[" + ((UISprite)widget).spriteName + "]" + (((UISprite)widget).fillAmount < 1f ? " " + Mathf.RoundToInt(((UISprite)widget).fillAmount * 100f) + "%" : "") : "";
 			text.AppendLine("  " + widget.name + " " + shown);
 		}
 		foreach (var alert in DnNativeDialogManager.OpenAlerts)

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Globalization;
 
 /// <summary>
 /// Counts the text of its UILabel up from the shown value to TargetValue. An int value is shown as
@@ -84,7 +83,7 @@ public class CountupUILabel : MonoBehaviour
 	private string Format(float value)
 	{
 		if (isInteger)
-			return Mathf.RoundToInt(value).ToString(CultureInfo.InvariantCulture);
-		return value.ToString("0.0", CultureInfo.InvariantCulture);
+			return Mathf.RoundToInt(value).ToString();
+		return value.ToString("0.0");
 	}
 }

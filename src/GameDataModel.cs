@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Globalization;
 
 /// <summary>
 /// The data of one round and its scoring. Unlike UserDataModel it lives only for the round;
@@ -34,11 +33,12 @@ public class GameDataModel
 	public float RamenHeight { get; set; }
 
 	/// <summary>
-	/// The height in cm with one decimal and a dot, e.g. 12.34 gives "123.4".
+	/// The height in cm with one decimal, e.g. 12.34 gives "123.4". Written in the current culture,
+	/// as ResultDialog reads it back with float.Parse.
 	/// </summary>
 	public string RamenHeightForDisplay
 	{
-		get { return (RamenHeight * Const.RAMEN_HEIGHT_SCALING).ToString("0.0", CultureInfo.InvariantCulture); }
+		get { return (RamenHeight * Const.RAMEN_HEIGHT_SCALING).ToString("0.0"); }
 	}
 
 	/// <summary>
@@ -146,7 +146,7 @@ public class GameDataModel
 		UserDataModel.SaveThrowCountsData();
 
 		results.isHighScore = score > previousHighScore;
-		results.isInHighScores = UserDataModel.AddNewScore(score, TotalCalorie, float.Parse(RamenHeightForDisplay, CultureInfo.InvariantCulture));
+		results.isInHighScores = UserDataModel.AddNewScore(score, TotalCalorie, float.Parse(RamenHeightForDisplay));
 		if (results.isHighScore)
 			UserDataModel.NeedToUploadFacebookHighScore = true;
 

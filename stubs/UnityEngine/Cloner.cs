@@ -9,12 +9,12 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Field values are copied as the engine's serialization would leave them: references to objects
-	/// inside the copied hierarchy point to their copies, others stay; arrays, lists and the game's
-	/// own classes are copied; delegate fields of components are not (the copy keeps what its
-	/// constructor gave it, e.g. an empty handler), while delegates inside copied helper objects are
-	/// re-bound to the copies of their targets; framework collections other than lists also keep the
-	/// copy's own.
+	/// Field values are copied as the engine's serialization would leave them, private ones too:
+	/// references to objects inside the copied hierarchy point to their copies, others stay; arrays,
+	/// lists and [Serializable] classes of the game and stand-ins are copied (delegates inside those
+	/// re-bound to the copies of their targets); a component's delegate fields (events) and its other
+	/// objects (framework collections other than lists, non-serializable classes) are not copied:
+	/// the copy keeps what its own constructor gave it, e.g. an empty handler.
 	/// </summary>
 	internal static class Cloner
 	{
@@ -102,15 +102,15 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Framework objects other than strings, arrays and lists keep the copy's own value.</summary>
+		/// <summary>Objects that are not copied: the copy keeps its own value.</summary>
 		static bool Keeps(object value)
 		{
 			if (value == null || value is string || value is Array || value is Object || value is Delegate) return false;
 			Type t = value.GetType();
-			if (t.IsValueType) return false;
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return false;
-			return IsFramework(t);
+			return !t.IsValueType && !IsList(t) && (IsFramework(t) || !Serializable(t));
 		}
+		static bool Serializable(Type t) { return t.GetCustomAttribute<SerializableAttribute>(false) != null; }
+		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 		static bool IsFramework(Type t)
 		{
 			string asm = t.Assembly.GetName().Name;
@@ -132,14 +132,14 @@ namespace UnityEngine
 				return copy;
 			}
 			Type t = value.GetType();
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+			if (IsList(t))
 			{
 				var copy = (IList)Activator.CreateInstance(t);
 				map[value] = copy;
 				foreach (object item in (IList)value) copy.Add(Copy(item, map));
 				return copy;
 			}
-			if (IsFramework(t)) return value;
+			if (IsFramework(t) || !Serializable(t)) return value;
 			object obj = Create(t);
 			map[value] = obj;
 			foreach (FieldInfo f in FieldsOf(t))

@@ -43,14 +43,18 @@ namespace UnityEngine
 	/// <summary>Legacy animation: named clips; a clip plays for its length (blank clips end at once).</summary>
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		readonly List<KeyValuePair<string, AnimationClip>> clips = new List<KeyValuePair<string, AnimationClip>>();
 		AnimationClip playingClip;
 		double playedAt;
 		public AnimationClip clip;
 
-		public void AddClip(AnimationClip clip, string newName) { if (clip != null) clips[newName] = clip; }
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			clips.RemoveAll(c => c.Key == newName);
+			if (clip != null) clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
+		}
 		public bool Play() { return Play(clip); }
-		public bool Play(string animation) { AnimationClip c; return clips.TryGetValue(animation, out c) && Play(c); }
+		public bool Play(string animation) { return Play(clips.Find(c => c.Key == animation).Value); }
 		bool Play(AnimationClip c)
 		{
 			if (c == null) return false;

@@ -34,7 +34,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		internal readonly string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;     // what the routine yielded last
@@ -44,7 +43,7 @@ namespace UnityEngine
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
-			this.owner = owner; root = routine; this.methodName = methodName;
+			this.owner = owner; this.methodName = methodName;
 			stack.Push(routine);
 		}
 		internal void Stop() { done = true; owner.coroutines.Remove(this); }
@@ -55,5 +54,4 @@ namespace UnityEngine
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-
 }

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { None = 0, HideInHierarchy = 1, HideAndDontSave = 61 }
 
 	public class UnityException : Exception
 	{
@@ -61,7 +61,6 @@ namespace UnityEngine
 		{
 			GameObject go = Runtime.GameObjectOf(target);
 			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
-			else if (!IsNull(target)) target.hideFlags |= HideFlags.DontSave;
 		}
 
 		/// <summary>The first active loaded object of the type (assets excluded).</summary>
