@@ -65,7 +65,7 @@ public static class Host
 	/// <summary>The newest active object of that name.</summary>
 	public static GameObject Find(string name)
 	{
-		return UnityEngine.Object.FindObjectsOfType<Transform>().LastOrDefault(t => t.name == name)?.gameObject;
+		return UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
 	}
 
 	/// <summary>A UI click as NGUI's UICamera sends it: OnClick to the object; refused while TouchGuard is on.</summary>
@@ -91,14 +91,15 @@ public static class Host
 			text.Append(" | " + core.GameState);
 		}
 		text.AppendLine(TouchGuard.IsGuarded ? " | touch guarded" : "");
-		foreach (UIWidget widget in UnityEngine.Object.FindObjectsOfType<UIWidget>())
+		foreach (UIWidget widget in UnityEngine.Object.FindObjectsOfType<UIWidget>().Reverse())
 		{
 			if (!widget.enabled || Alpha(widget) <= 0f)
 			{
 				continue;
 			}
 			string shown = widget is UILabel ? "\"" + ((UILabel)widget).text + "\"" : widget is UISprite ? "[" + ((UISprite)widget).spriteName + "]" + (((UISprite)widget).fillAmount < 1f ? " " + Mathf.RoundToInt(((UISprite)widget).fillAmount * 100f) + "%" : "") : "";
-			text.AppendLine("  " + widget.name + " " + shown);
+			UIToggle toggle = widget.GetComponent<UIToggle>();
+			text.AppendLine("  " + widget.name + " " + shown + (toggle != null ? (toggle.value ? " on" : " off") : ""));
 		}
 		foreach (var alert in DnNativeDialogManager.OpenAlerts)
 		{

@@ -48,9 +48,12 @@ namespace UnityEngine
 			foreach (GameObject go in objects) if (!go.destroyed && !go.transform.root.gameObject.asset) list.Add(go);
 			return list.ToArray();
 		}
+		/// <summary>Active objects and components of a type, newest object first.</summary>
 		internal static IEnumerable<Object> FindAll(Type type)
 		{
-			foreach (GameObject go in Scene())
+			GameObject[] scene = Scene();
+			Array.Reverse(scene);
+			foreach (GameObject go in scene)
 			{
 				if (!go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) yield return go;
