@@ -41,10 +41,11 @@ public abstract class GameTest : IDisposable
 		get { return UnityEngine.Object.FindObjectOfType<GameCore>(); }
 	}
 
-	/// <summary>Loads a scene and runs its first frame.</summary>
+	/// <summary>Loads a scene (at the end of a frame, as the engine does) and runs its first frame.</summary>
 	protected static void Load(string scene)
 	{
 		Application.LoadLevel(scene);
+		Engine.Step();
 		Engine.Step();
 	}
 

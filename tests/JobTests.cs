@@ -216,4 +216,260 @@ public class JobTests : GameTest
 		Assert.False(UserDataModel.ShowReviewPopup);
 		Assert.Equal(0, UserDataModel.CurrentCustomer);
 	}
+
+	[Fact]
+	public void ResultOffersFacebookLoginAlertsOnFailureThenShowsTheRanking()
+	{
+		FacebookSDKFacade.Logout();
+		StartRound();
+		Throw();
+		FinishRound();
+		Assert.Contains("LoginButton", Host.Look());
+
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Run("click LoginButton");
+		Assert.Contains(DnLocalizationManager.Get("facebook_login_failed"), Host.Look());
+		Run("alert 0");
+
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Run("click LoginButton");
+		Host.Wait(2f);
+		string screen = Host.Look();
+		Assert.DoesNotContain("LoginButton", screen);
+		Assert.Contains("RankingCell1", screen);
+		Assert.Contains(DnLocalizationManager.Get("x_points", UserDataModel.HighScore), screen);
+		Assert.False(UserDataModel.NeedToUploadFacebookHighScore);
+	}
+
+	[Fact]
+	public void ViewingModeCapturesSavesAndPostsThenReturnsToTheResult()
+	{
+		StartRound();
+		Throw();
+		FinishRound();
+		Run("click ViewButton");
+		Assert.Equal(GameState.Viewing, Core.GameState);
+		Run("drag 160 0");
+		Run("click ScreenshotButton");
+		Host.Wait(1f);
+		Run("click SaveButton");
+		Assert.Contains("Saved to", Host.Look());
+		Assert.Single(Directory.GetFiles(DnNativeFunc.GetExternalStragePath() + Const.ANDROID_PICTURE_PATH));
+		Run("alert 0");
+
+		Run("click PostButton");
+		Assert.Contains("[Share]", console.ToString());
+		Assert.Contains(Const.SHARE_INCENTIVE_FOOD_ID, UserDataModel.UnlockedFood);
+		Assert.Contains("UnlockNotice", Host.Look());
+		Run("click UnlockNoticeCloseButton");
+		Run("click CaptureDialogCloseButton");
+		Run("click ExitViewingButton");
+		Assert.Equal(GameState.Complete, Core.GameState);
+		Assert.Contains("ResultButtons", Host.Look());
+	}
+
+	[Fact]
+	public void SettingsToggleAndSaveAndTheConfigButtonsCallThePlatform()
+	{
+		Load("title");
+		Run("click ConfigButton");
+		Host.Wait(0.5f);
+		Assert.Contains("CheckboxBGM [button_green_circle_p] on", Host.Look());
+		Run("click CheckboxBGM");
+		Run("click CheckboxSE");
+		Assert.Equal(0f, NGUITools.soundVolume);
+		Run("click CheckboxFacebook");
+		Host.Wait(0.5f);
+		Assert.True(FacebookSDKFacade.IsLoggedIn());
+		foreach (string button in new[] { "ContactUsButton", "OpenPolicyButton", "MobageLogoutButton", "ConfigCloseButton", "OpenMobageButton" })
+		{
+			Run("click " + button);
+		}
+		string log = console.ToString();
+		Assert.Contains("[Mobage] OpenDocument", log);
+		Assert.Contains("[URL] http://sp.mbga.jp/_pf_privacy_policy", log);
+		Assert.Contains("[Mobage] ShowLogoutDialog", log);
+		Assert.Contains("[Mobage] ShowCommunityUI", log);
+		Assert.False(TouchGuard.IsGuarded);
+		Assert.DoesNotContain("CheckboxBGM", Host.Look());
+
+		UserDataModel.LoadData();
+		Assert.False(UserDataModel.BgmEnabled);
+		Assert.False(UserDataModel.SeEnabled);
+		FacebookSDKFacade.Logout();
+	}
+
+	[Fact]
+	public void SaveDataOutlivesARestartUntilTheDebugSceneResetsIt()
+	{
+		StartRound();
+		Throw();
+		FinishRound();
+		int best = UserDataModel.HighScore;
+
+		Engine.Reset();
+		Engine.SetDataPath(dataPath);
+		Scenes.Register();
+		UserDataModel.LoadData();
+		Assert.Equal(1, UserDataModel.PlayCount);
+		Assert.Equal(best, UserDataModel.HighScore);
+
+		Load("title");
+		Run("click DebugSceneButton");
+		Run("click ResetUserDataButton");
+		UserDataModel.LoadData();
+		Assert.Equal(0, UserDataModel.PlayCount);
+		Assert.Empty(UserDataModel.HighScores);
+	}
+
+	[Fact]
+	public void GameDebugPanelCheatsAndModes()
+	{
+		StartRound();
+		Run("click DebugButton");
+		Host.Wait(0.1f);
+		Run("click NoGuiltyToggle");
+		Run("tap 0 0");
+		Host.Wait(4f);
+		Assert.Equal(0f, Core.GameData.GuiltyPoint);
+		Run("click TheWorldToggle");
+		Assert.Equal(0f, Time.timeScale);
+		Run("click TheWorldToggle");
+		Run("click BenchmarkToggle");
+		Assert.False(Object.FindObjectOfType<DnDebugIndicator>().show);
+
+		UIPopupList foods = Host.Find("FoodList").GetComponent<UIPopupList>();
+		foods.value = foods.items.First(item => item.StartsWith("104:"));
+		Assert.Equal(104, Core.NextFoodId);
+		Run("click 100kcalButton");
+		Run("click CalorieDoubleButton");
+		Assert.Equal(1200, Core.GameData.TotalCalorie);
+		Run("click 10cmButton");
+		Host.Wait(0.1f);
+		Assert.True(Core.GameData.RamenHeight >= 3f);
+
+		Run("click FallFoodsToggle");
+		Host.Wait(1f);
+		Run("click FallFoodsToggle");
+		Assert.True(Core.ThrowedFoodReferences.Count >= 2);
+		Run("click PurgeAllFoodsButton");
+		Host.Wait(0.1f);
+		Assert.Empty(Core.ThrowedFoodReferences);
+		Run("click ExtraFoodMasterLoadButton");
+		Assert.Contains("Loaded FoodMaster: Built-in", console.ToString());
+		Run("click DebugPanelCloseButton");
+		Assert.DoesNotContain("Debug Panel", Host.Look());
+	}
+
+	[Fact]
+	public void DebugSceneEditsSaveDataAndPreviewsDialogs()
+	{
+		Load("title");
+		Run("click DebugSceneButton");
+		Run("click UnlockAllFoodButton");
+		Assert.Equal(FoodDataModel.Foods.Count, UserDataModel.UnlockedFood.Count);
+		UIPopupList customers = Host.Find("CustomerList").GetComponent<UIPopupList>();
+		customers.value = customers.items[2];
+		Run("click SelectCustomerButton");
+		Assert.Equal(103, UserDataModel.CurrentCustomer);
+		Run("click Calorie:+1");
+		Run("click Calorie:x10");
+		Run("click PlayCount:+1");
+		Run("click ThrowCount:+1");
+		Assert.Equal(10L, UserDataModel.TotalCalorie);
+		Assert.Equal(1, UserDataModel.PlayCount);
+		Assert.Equal(1, UserDataModel.ThrowCounts[101]);
+		Run("click MobageLogoutButton");
+		Assert.Contains("[Mobage] ShowLogoutDialog", console.ToString());
+
+		Run("click OpenUnlockDialogButton");
+		Assert.Contains("UnlockNotice(Clone)", Host.Look());
+		Run("click OpenCaptureDialogButton");
+		Host.Wait(1f);
+		Assert.Contains("Capture Dialog(Clone)", Host.Look());
+		Run("click OpenResultDialogButton");
+		Host.Wait(1f);
+		Assert.Contains("ResultDialog(Clone)", Host.Look());
+		Host.Wait(12f);
+
+		Run("click BackButton");
+		Assert.Equal("title", Application.loadedLevelName);
+		Engine.ReleaseBuild = true;
+		Load("debug");
+		Engine.Step();
+		Assert.Equal("title", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void BackKeyCancelsDialogsPagesTutorialLeavesResultAndClosesTheGame()
+	{
+		Load("title");
+		Run("click ConfigButton");
+		Host.Wait(0.5f);
+		Run("back");
+		Assert.DoesNotContain("Config(Clone)", Host.Look());
+
+		StartRound(tutorialShown: false);
+		Assert.Contains("HowToPlayDialog", Host.Look());
+		Run("back");
+		Assert.DoesNotContain("HowToPlayDialog", Host.Look());
+		Run("back");
+		Assert.True(Engine.QuitRequested);
+
+		Throw();
+		FinishRound();
+		Run("back");
+		Engine.Step();
+		Assert.Equal("title", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void OtherFacebookCallsAnswer()
+	{
+		var answers = new System.Collections.Generic.List<string>();
+		FacebookSDKFacade.Login("publish_actions", (state, id) => answers.Add("login " + state));
+		Host.Wait(0.2f);
+		string me = FacebookSDKFacade.UserId();
+		FacebookSDKFacade.OpenInviteFriends("Come and eat", "Invite", (state, from, to) => answers.Add("invite " + state));
+		FacebookSDKFacade.PostOnFeed("http://example.com", "Ramen", "Tall", (state, id) => answers.Add("feed " + state));
+		FacebookSDKFacade.PostScore(321, ok => answers.Add("post " + ok));
+		FacebookSDKFacade.PlayerScore(me, (state, score) => answers.Add("score " + score));
+		FacebookSDKFacade.DeletePlayerScore(me, ok => answers.Add("delete " + ok));
+		FacebookSDKFacade.GetName(me, (state, name) => answers.Add("name " + (name.Length > 0)));
+		FacebookSDKFacade.GetPictureTexture(me, 64, 64, null, (ok, texture) => answers.Add("picture " + texture.width));
+		Host.Wait(0.5f);
+		FacebookSDKFacade.Logout();
+
+		Assert.Equal(new[] { "login SUCCEEDED", "invite SUCCEEDED", "feed SUCCEEDED", "post True", "score 321", "delete True", "name True", "picture 64" }, answers);
+	}
+
+	[Fact]
+	public void SmallPartsOfTheScenesWork()
+	{
+		Load("title");
+		Run("tap 100 100");
+		Assert.NotNull(Host.Find("TouchParticle(Clone)"));
+		Run("click StartButton");
+		Assert.Contains("[Audio] button2", console.ToString());
+		StartRound();
+
+		Throw();
+		Transform marker = Host.Find("HeightChecker").transform;
+		Host.Wait(2f);
+		Assert.InRange(marker.position.y, Core.GameData.RamenHeight - 0.5f, Core.GameData.RamenHeight + 0.5f);
+		LineRenderer path = Core.GetComponent<LineRenderer>();
+		Assert.Contains(path.positions, p => (p - Core.ThrowObjectParent.position).magnitude < 0.5f);
+
+		GameUI ui = Object.FindObjectOfType<GameUI>();
+		ui.ShowCustomerComment("first");
+		ui.ShowCustomerComment("second");
+		Host.Wait(1f);
+		Assert.Contains("\"first\"", Host.Look());
+		Host.Wait(4f);
+		Assert.Contains("\"second\"", Host.Look());
+		Core.SetFoodToSpecifiedHeightForDebug(30f);
+		Host.Wait(0.1f);
+		Assert.False(Host.Find("Cloud").renderer.enabled);
+		Assert.Contains("BgSky", Host.Look());
+	}
 }

@@ -182,10 +182,10 @@ namespace UnityEngine
 		}
 
 		// ---- levels ----
+		/// <summary>As in the engine, the level loads at the end of the frame (the next one, between frames).</summary>
 		internal static void LoadLevel(string name)
 		{
-			if (inStep) pendingLevel = name;
-			else DoLoad(name);
+			pendingLevel = name;
 		}
 		static void DoLoad(string name)
 		{
