@@ -65,9 +65,10 @@ public abstract class GameTest : IDisposable
 		Host.Wait(2f);
 	}
 
-	/// <summary>A tap at the screen's centre, which aims at the bowl, and time for the food to land.</summary>
-	protected static void Throw()
+	/// <summary>Throws the food (101 unless given) with a tap at the screen's centre, which aims at the bowl, and waits for it to land.</summary>
+	protected static void Throw(int food = 101)
 	{
+		Core.NextFoodId = food;
 		Run("tap 320 568");
 		Host.Wait(1.5f);
 	}

@@ -41,6 +41,7 @@ public class JobTests : GameTest
 	public void TapThrowsTheNextFoodOntoThePile()
 	{
 		StartRound();
+		Core.NextFoodId = 103;
 		int thrown = Core.NextFoodId;
 		Run("tap 320 568");
 		Run("tap 320 568");
@@ -116,10 +117,8 @@ public class JobTests : GameTest
 	{
 		UserDataModel.UnlockFood(Scenes.PepperId);
 		StartRound();
-		Core.NextFoodId = 101;
 		Throw();
-		Core.NextFoodId = Const.ABURA_ID;
-		Throw();
+		Throw(Const.ABURA_ID);
 		Assert.True(Core.ThrowedFoodReferences[0].IsFixed);
 		Assert.Single(Core.ThrowedFoodReferences);
 
@@ -131,8 +130,7 @@ public class JobTests : GameTest
 
 		Host.Wait(1f);
 		Core.GameData.GuiltyPoint = 50f;
-		Core.NextFoodId = 102;
-		Throw();
+		Throw(102);
 		Assert.Equal(50f - FoodDataModel.Foods[102].recoverPoint, Core.GameData.GuiltyPoint);
 	}
 
@@ -471,5 +469,39 @@ public class JobTests : GameTest
 		Host.Wait(0.1f);
 		Assert.False(Host.Find("Cloud").renderer.enabled);
 		Assert.Contains("BgSky", Host.Look());
+	}
+
+	[Fact]
+	public void SmallPartsOutsideTheScenesWork()
+	{
+		var anchor = new GameObject("Anchor", typeof(Rigidbody), typeof(BoxCollider));
+		anchor.rigidbody.isKinematic = true;
+		var weight = new GameObject("Weight", typeof(Rigidbody));
+		weight.transform.position = Vector3.down;
+		FixedJoint joint = weight.AddComponent<FixedJoint>();
+		joint.connectedBody = anchor.rigidbody;
+		joint.breakForce = 55f;
+		new GameObject("PhysicsTest").AddComponent<PhysicsTest>().target = weight.transform;
+
+		GameObject ball = Engine.Asset(new GameObject("Ball", typeof(Rigidbody)));
+		ball.rigidbody.useGravity = false;
+		new GameObject("ParticleTest").AddComponent<ParticleTest>().particlePrefab = ball.transform;
+
+		var record = new GameObject("Record", typeof(UILabel)).AddComponent<BreakingRecordIndicator>();
+		record.widget = record.label = record.GetComponent<UILabel>();
+		record.SetText("NEW RECORD", true);
+		record.widget.alpha = 0f;
+
+		var image = new GameObject("Image", typeof(UI2DSprite)).AddComponent<UI2DSpriteImage>();
+		image.GetComponent<UI2DSprite>().sprite2D = Sprite.Create(new Texture2D(300, 200), new Rect(0f, 0f, 300f, 200f), Vector2.zero);
+		image.AdjustSize();
+		Assert.Equal((150, 100), (image.GetComponent<UI2DSprite>().width, image.GetComponent<UI2DSprite>().height));
+
+		Host.Wait(1f);
+		Assert.InRange(record.widget.alpha, 0.9f, 1f);
+		Assert.Contains("Breaked: 6", console.ToString());
+		Assert.Null(weight.GetComponent<FixedJoint>());
+		Host.Wait(3f);
+		Assert.True(Host.Find("Ball(Clone)").transform.position.z > 1f);
 	}
 }
