@@ -112,7 +112,7 @@ public class FoodDataModel : DnSingletonDnMonoBehaviour<FoodDataModel>
 				foods.Add(data.foodId, data);
 			}
 		}
-		catch (UnityException e)
+		catch (System.Exception e)
 		{
 			Debug.LogWarning("FoodMaster.json Parse Error: " + e.Message);
             return false;
