@@ -76,7 +76,7 @@ public static class Host
 		{
 			return false;
 		}
-		target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		UICamera.Notify(target, "OnClick", null);
 		Engine.Step();
 		return true;
 	}

@@ -130,13 +130,10 @@ public class ES2
 
 	public static Dictionary<TKey, TValue> LoadDictionary<TKey, TValue>(string identifier) { return Load<Dictionary<TKey, TValue>>(identifier); }
 
-	/// <summary>Deletes the whole file, or only the tag when the key names one.</summary>
+	/// <summary>Deletes the whole file.</summary>
 	public static void Delete(string identifier)
 	{
 		var key = new Key(identifier);
-		if (key.Tag.Length == 0) { if (System.IO.File.Exists(key.Path)) System.IO.File.Delete(key.Path); return; }
-		var tags = ReadFile(key.Path);
-		if (!tags.Remove(key.Tag)) return;
-		if (tags.Count == 0) System.IO.File.Delete(key.Path); else WriteFile(key.Path, tags);
+		if (System.IO.File.Exists(key.Path)) System.IO.File.Delete(key.Path);
 	}
 }

@@ -16,7 +16,6 @@ public static class FB
 	const string StandInAppId = "200002";
 	static IFacebook facebook;
 	static InitDelegate onInitComplete;
-	static HideUnityDelegate onHideUnity;
 
 	public static string AppId { get { return StandInAppId; } }
 	public static string UserId { get { return facebook != null ? facebook.UserId : ""; } }
@@ -31,10 +30,9 @@ public static class FB
 
 	/// <summary>Loads the platform's implementation through its CompiledFacebookLoader (a component whose
 	/// Start hands it over), then initializes it; onInitComplete is called when that is done.</summary>
-	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
+	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
 	{
 		FB.onInitComplete = onInitComplete;
-		FB.onHideUnity = onHideUnity;
 		if (facebook != null) { OnDllLoaded(); return; }
 		FBComponentFactory.GetComponent(FindLoaderType());
 	}
@@ -53,7 +51,7 @@ public static class FB
 
 	static void OnDllLoaded()
 	{
-		FacebookImpl.Init(onInitComplete, onHideUnity);
+		FacebookImpl.Init(onInitComplete);
 	}
 
 	public static void Login(string scope = "", FacebookDelegate callback = null)

@@ -8,7 +8,6 @@ namespace Facebook
 	public class FBComponentFactory
 	{
 		public const string gameObjectName = "UnityFacebookSDKPlugin";
-		public enum IfNotExist { AddNew, ReturnNull }
 		static GameObject facebookGameObject;
 
 		static GameObject FacebookGameObject {
@@ -21,16 +20,16 @@ namespace Facebook
 			}
 		}
 
-		public static T GetComponent<T>(IfNotExist ifNotExist = IfNotExist.AddNew) where T : MonoBehaviour
+		public static T GetComponent<T>() where T : MonoBehaviour
 		{
-			return (T)GetComponent(typeof(T), ifNotExist);
+			return (T)GetComponent(typeof(T));
 		}
 
-		public static Component GetComponent(Type type, IfNotExist ifNotExist = IfNotExist.AddNew)
+		public static Component GetComponent(Type type)
 		{
 			var go = FacebookGameObject;
 			var component = go.GetComponent(type);
-			if (component == null && ifNotExist == IfNotExist.AddNew) component = go.AddComponent(type);
+			if (component == null) component = go.AddComponent(type);
 			return component;
 		}
 	}

@@ -9,7 +9,7 @@ namespace Facebook
 	{
 		string UserId { get; }
 		bool IsLoggedIn { get; }
-		void Init(InitDelegate onInitComplete, HideUnityDelegate hideUnityDelegate);
+		void Init(InitDelegate onInitComplete);
 		void Login(string scope, FacebookDelegate callback);
 		void Logout();
 		void API(string query, HttpMethod method, Dictionary<string, string> formData, FacebookDelegate callback);

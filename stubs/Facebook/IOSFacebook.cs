@@ -23,7 +23,7 @@ namespace Facebook
 		public string UserId { get { return sessionUser ?? ""; } }
 		public bool IsLoggedIn { get { return sessionUser != null; } }
 
-		public void Init(InitDelegate onInitComplete, HideUnityDelegate hideUnityDelegate)
+		public void Init(InitDelegate onInitComplete)
 		{
 			Console.WriteLine("[Facebook] Init app " + FB.AppId);
 			if (onInitComplete != null) onInitComplete();

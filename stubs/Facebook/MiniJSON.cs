@@ -58,8 +58,7 @@ namespace Facebook.MiniJSON
 				w.WriteStartArray();
 				foreach (var i in (IEnumerable)o) Write(w, i);
 				w.WriteEndArray();
-			} else if (o is float || o is double || o is decimal) w.WriteNumberValue(System.Convert.ToDouble(o));
-			else if (o is int || o is long || o is short || o is byte || o is uint || o is ushort || o is sbyte) w.WriteNumberValue(System.Convert.ToInt64(o));
+			} else if (o is int || o is long) w.WriteNumberValue(System.Convert.ToInt64(o));
 			else w.WriteStringValue(o.ToString());
 		}
 	}

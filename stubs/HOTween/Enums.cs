@@ -5,22 +5,16 @@ namespace Holoville.HOTween
 	public enum EaseType
 	{
 		Linear,
-		EaseInSine, EaseOutSine, EaseInOutSine,
-		EaseInQuad, EaseOutQuad, EaseInOutQuad,
-		EaseInCubic, EaseOutCubic, EaseInOutCubic,
-		EaseInQuart, EaseOutQuart, EaseInOutQuart,
-		EaseInQuint, EaseOutQuint, EaseInOutQuint,
-		EaseInExpo, EaseOutExpo, EaseInOutExpo,
-		EaseInCirc, EaseOutCirc, EaseInOutCirc,
-		EaseInElastic, EaseOutElastic, EaseInOutElastic,
-		EaseInBack, EaseOutBack, EaseInOutBack,
-		EaseInBounce, EaseOutBounce, EaseInOutBounce,
-		AnimationCurve
+		EaseInCubic, EaseOutCubic,
+		EaseOutExpo,
+		EaseOutCirc,
+		EaseInElastic, EaseOutElastic,
+		EaseOutBack,
+		EaseInBounce, EaseOutBounce
 	}
 
-	// TimeScaleIndependentUpdate ignores Time.timeScale; the others all run once a frame.
-	public enum UpdateType { Update, LateUpdate, FixedUpdate, TimeScaleIndependentUpdate }
+	// TimeScaleIndependentUpdate ignores Time.timeScale; both run once a frame.
+	public enum UpdateType { Update, TimeScaleIndependentUpdate }
 
-	// Incremental is played as Restart.
-	public enum LoopType { Restart, Yoyo, Incremental }
+	public enum LoopType { Restart, Yoyo }
 }

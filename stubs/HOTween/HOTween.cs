@@ -43,13 +43,6 @@ namespace Holoville.HOTween
 			return n;
 		}
 
-		public static int Kill(int intId)
-		{
-			int n = 0;
-			foreach (ABSTweenComponent tw in tweens.ToArray()) if (tw.intId == intId) { tw.Kill(); n++; }
-			return n;
-		}
-
 		// Jumps the tweens and sequences of that id to their end, running their OnComplete.
 		public static int Complete(int intId)
 		{

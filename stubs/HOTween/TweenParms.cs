@@ -11,7 +11,6 @@ namespace Holoville.HOTween
 
 		internal List<PropData> props = new List<PropData>();
 		internal float delay;
-		internal EaseType ease = EaseType.Linear;
 		internal int loops = 1, intId = -1;
 		internal LoopType loopType = LoopType.Restart;
 		internal bool autoKill = true;
@@ -31,8 +30,8 @@ namespace Holoville.HOTween
 		public TweenParms NewProp(string propName, object value) { return NewProp(propName, value, false); }
 		public TweenParms NewProp(string propName, object value, bool isRelative) { props.Clear(); return Prop(propName, value, isRelative); }
 
-		public TweenParms Ease(EaseType easeType) { ease = easeType; return this; }
-		public TweenParms Ease(EaseType easeType, float amplitude, float period) { ease = easeType; return this; }
+		public TweenParms Ease(EaseType easeType) { return this; }
+		public TweenParms Ease(EaseType easeType, float amplitude, float period) { return this; }
 		public TweenParms Delay(float seconds) { delay = seconds; return this; }
 		public TweenParms Loops(int count, LoopType type) { loops = count; loopType = type; return this; }
 		public TweenParms IntId(int value) { intId = value; return this; }

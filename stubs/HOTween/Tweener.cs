@@ -1,5 +1,5 @@
 // Stand-in for the HOTween tween library (Holoville.HOTween): not HOTween, a plain replacement.
-// Tweener: moves fields and properties (float, int, Vector2, Vector3, Quaternion, Color) of its
+// Tweener: moves fields and properties (float, Vector3, Quaternion, Color) of its
 // target, found by reflection (public or not, base classes included), linearly over the duration.
 using System;
 using System.Collections.Generic;
@@ -68,7 +68,7 @@ namespace Holoville.HOTween
 			PropertyInfo prop;
 			FieldInfo field;
 
-			static readonly Type[] Types = { typeof(float), typeof(int), typeof(Vector2), typeof(Vector3), typeof(Quaternion), typeof(Color) };
+			static readonly Type[] Types = { typeof(float), typeof(Vector3), typeof(Quaternion), typeof(Color) };
 			const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 			public static PropTween Find(object target, TweenParms.PropData d)
@@ -91,7 +91,7 @@ namespace Holoville.HOTween
 			public void Startup(bool isFrom)
 			{
 				object current = Get();
-				object v = type == typeof(float) ? Convert.ToSingle(value) : type == typeof(int) ? Convert.ToInt32(value) : value;
+				object v = type == typeof(float) ? Convert.ToSingle(value) : value;
 				if (relative) v = Add(current, v);
 				from = isFrom ? v : current;
 				to = isFrom ? current : v;
@@ -105,19 +105,12 @@ namespace Holoville.HOTween
 
 			static object Add(object a, object b)
 			{
-				if (a is float) return (float)a + (float)b;
-				if (a is int) return (int)a + (int)b;
-				if (a is Vector2) return (Vector2)a + (Vector2)b;
-				if (a is Vector3) return (Vector3)a + (Vector3)b;
-				if (a is Quaternion) return (Quaternion)a * (Quaternion)b;
-				return (Color)a + (Color)b;
+				return (Vector3)a + (Vector3)b;
 			}
 
 			static object Lerp(object a, object b, float p)
 			{
 				if (a is float) return (float)a + ((float)b - (float)a) * p;
-				if (a is int) return (int)Math.Round((int)a + ((int)b - (int)a) * p);
-				if (a is Vector2) { Vector2 x = (Vector2)a, y = (Vector2)b; return new Vector2(x.x + (y.x - x.x) * p, x.y + (y.y - x.y) * p); }
 				if (a is Vector3) { Vector3 x = (Vector3)a, y = (Vector3)b; return new Vector3(x.x + (y.x - x.x) * p, x.y + (y.y - x.y) * p, x.z + (y.z - x.z) * p); }
 				if (a is Quaternion) return Quaternion.Slerp((Quaternion)a, (Quaternion)b, p);
 				Color c = (Color)a, d = (Color)b;

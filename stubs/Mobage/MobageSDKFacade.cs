@@ -6,24 +6,21 @@ using Mobage.Ad;
 using Mobage.Scenes;
 using Mobage.Utils;
 using DialogCompleteCallBackLib;
-using MobageProfileApplication_2_3_0;
 
 public static class MobageSDKFacade
 {
-	public enum MBG_DOCUMENT_TYPE { MBG_LEGAL, MBG_CONTACT, MBG_AGREEMENT }
+	public enum MBG_DOCUMENT_TYPE { MBG_CONTACT }
 
 	static void Log(string line) { Console.WriteLine("[Mobage] " + line); }
 
-	public static void OpenDocument(MBG_DOCUMENT_TYPE type, OnDialogComplete onComplete = null)
+	public static void OpenDocument(MBG_DOCUMENT_TYPE type)
 	{
 		Log("OpenDocument " + type);
-		if (onComplete != null) onComplete();
 	}
 
-	public static void ShowLogoutDialog(OnLogoutComplete onComplete = null)
+	public static void ShowLogoutDialog()
 	{
 		Log("ShowLogoutDialog (closed, still logged in)");
-		if (onComplete != null) onComplete(false);
 	}
 
 	public static void ShowCommunityUI(OnDialogComplete onComplete)

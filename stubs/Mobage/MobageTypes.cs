@@ -1,5 +1,5 @@
 // Stand-in for the Mobage SDK's namespaces the scripts import: the ad places and the delegate types
-// the MobageSDKFacade calls take.
+// the MobageSDKFacade calls take (OnLogoutComplete only keeps its namespace, which a script imports).
 using System;
 
 namespace Mobage.Ad
@@ -8,7 +8,7 @@ namespace Mobage.Ad
 
 	public class IconListView
 	{
-		public enum BannerPosition { LEFT, RIGHT }
+		public enum BannerPosition { RIGHT }
 	}
 }
 

@@ -15,8 +15,6 @@ public class EventDelegate
 	[SerializeField] string mMethodName;
 	[NonSerialized] Callback mRawCallback;
 
-	public EventDelegate() { }
-
 	public EventDelegate(Callback call)
 	{
 		MonoBehaviour mb = call != null ? call.Target as MonoBehaviour : null;

@@ -13,8 +13,6 @@ public static class NGUITools
 
 	public static void PlaySound(AudioClip clip) { PlaySound(clip, 1f, 1f); }
 
-	public static void PlaySound(AudioClip clip, float volume) { PlaySound(clip, volume, 1f); }
-
 	// As in NGUI, a clip whose volume (times soundVolume) is 0.01 or less is not played.
 	public static void PlaySound(AudioClip clip, float volume, float pitch)
 	{
@@ -37,19 +35,15 @@ public static class NGUIText
 
 public class UICamera : MonoBehaviour
 {
-	public enum ControlScheme { Mouse, Touch, Controller }
+	public enum ControlScheme { Touch, Controller }
 
 	// The host's clicks stand for touches.
 	public static ControlScheme currentScheme = ControlScheme.Touch;
 
-	static bool mNotifying;
-
-	// Sends a message to an active object, as NGUI sends its events.
+	// Sends a message to an active object, as NGUI sends its events (the host's clicks come this way,
+	// with no argument).
 	public static void Notify(GameObject go, string funcName, object obj)
 	{
-		if (mNotifying || go == null || !go.activeInHierarchy) return;
-		mNotifying = true;
-		try { go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver); }
-		finally { mNotifying = false; }
+		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
 	}
 }

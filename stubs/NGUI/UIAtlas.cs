@@ -8,7 +8,7 @@ using UnityEngine;
 public class UISpriteData
 {
 	public string name = "Sprite";
-	public int x, y, width, height;
+	public int width, height;
 	public int paddingLeft, paddingRight, paddingTop, paddingBottom;
 }
 

@@ -7,7 +7,6 @@ public class UIToggle : MonoBehaviour
 {
 	public static UIToggle current;
 
-	public UIWidget activeSprite;
 	public bool startsActive;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	bool mIsActive = true;
@@ -33,7 +32,6 @@ public class UIToggle : MonoBehaviour
 	{
 		if (mIsActive == state) return;
 		mIsActive = state;
-		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
 		UIToggle old = current;
 		current = this;
 		try { EventDelegate.Execute(onChange); }

@@ -6,8 +6,8 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
@@ -35,13 +35,12 @@ namespace UnityEngine
 		/// scene's builder; during a frame this happens at its end.</summary>
 		public static void LoadLevel(string name) { Runtime.LoadLevel(name); }
 		/// <summary>Writes a blank PNG of the screen's size; a relative name goes under persistentDataPath.</summary>
-		public static void CaptureScreenshot(string filename, int superSize = 0)
+		public static void CaptureScreenshot(string filename)
 		{
 			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
 			string dir = Path.GetDirectoryName(path);
 			if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
-			int k = Math.Max(1, superSize);
-			File.WriteAllBytes(path, Png.Blank(Screen.width * k, Screen.height * k));
+			File.WriteAllBytes(path, Png.Blank(Screen.width, Screen.height));
 		}
 		public static void OpenURL(string url) { Console.WriteLine("[URL] " + url); }
 		public static void Quit()

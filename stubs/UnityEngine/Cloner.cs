@@ -25,14 +25,6 @@ namespace UnityEngine
 		{
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject source = Runtime.GameObjectOf(original);
-			if (source == null)
-			{
-				Object copy = (Object)Create(original.GetType());
-				map[original] = copy;
-				CopyFields(original, copy, map);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
 			GameObject root = MakeObjects(source, map);
 			foreach (var pair in new List<KeyValuePair<object, object>>(map))
 				if (pair.Key is Component c) CopyFields(c, pair.Value, map);
@@ -51,7 +43,6 @@ namespace UnityEngine
 			map[source] = copy;
 			copy.selfActive = source.selfActive;
 			copy.layer = source.layer;
-			copy.tag = source.tag;
 			foreach (Component c in source.components)
 			{
 				if (c.destroyed) continue;

@@ -66,7 +66,7 @@ namespace UnityEngine
 		public static void SetMouse(bool held, Vector3 position) { Input.Set(held, position); }
 		/// <summary>Input.GetAxis("Mouse ScrollWheel") for the next Step only.</summary>
 		public static void Scroll(float delta) { Input.AddScroll(delta); }
-		/// <summary>GetKeyDown(key) and GetKey(key) for the next Step only.</summary>
+		/// <summary>GetKeyDown(key) for the next Step only.</summary>
 		public static void PressKey(KeyCode key) { Input.Press(key); }
 
 		/// <summary>persistentDataPath = dir, temporaryCachePath = dir/cache.</summary>

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public enum SendMessageOptions { DontRequireReceiver = 1 }
 
 	public sealed class GameObject : Object
 	{
@@ -16,7 +16,6 @@ namespace UnityEngine
 		readonly Transform trans;
 
 		public int layer { get; set; }
-		public string tag { get; set; } = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] components)
@@ -30,7 +29,6 @@ namespace UnityEngine
 
 		internal void Attach(Component c) { c.go = this; components.Add(c); }
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return trans; } }
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy
@@ -119,24 +117,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the named method (most derived, private ones included) on every script of this
-		/// active object, with the argument if the method takes one.</summary>
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		/// active object.</summary>
+		public void SendMessage(string methodName, SendMessageOptions options) { Runtime.Send(this, methodName, null); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
-			if (!Runtime.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (Transform t in Runtime.Subtree(trans)) any |= Runtime.Send(t.gameObject, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-		/// <summary>The first active object of that name.</summary>
-		public static GameObject Find(string name)
-		{
-			foreach (GameObject go in Runtime.Scene()) if (go.activeInHierarchy && go.name == name) return go;
-			return null;
+			foreach (Transform t in Runtime.Subtree(trans)) Runtime.Send(t.gameObject, methodName, null);
 		}
 
 		// The old shortcut properties: the component or null.
@@ -145,7 +130,5 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 	}
 }

@@ -7,9 +7,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319,
+		Escape = 27,
 	}
 
 	public static class Input
@@ -26,7 +24,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
 		/// <summary>"Mouse ScrollWheel": what Engine.Scroll gave for this frame; other axes 0.</summary>
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scroll : 0f; }
-		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
 
 		internal static void Set(bool isHeld, Vector3 at) { nextHeld = isHeld; nextPosition = at; }

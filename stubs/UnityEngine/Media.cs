@@ -28,24 +28,17 @@ namespace UnityEngine
 			playedAt = Time.timeAsDouble;
 			Console.WriteLine("[Audio] " + clip.name);
 		}
-		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
-		{
-			if (oneShot != null) Console.WriteLine("[Audio] " + oneShot.name);
-		}
 		public void Stop() { playing = false; }
 	}
 
 	public class AnimationClip : Object
 	{
-		public float length { get; set; }
 	}
 
-	/// <summary>Legacy animation: named clips; a clip plays for its length (blank clips end at once).</summary>
+	/// <summary>Legacy animation: named clips.</summary>
 	public class Animation : Behaviour
 	{
 		readonly List<KeyValuePair<string, AnimationClip>> clips = new List<KeyValuePair<string, AnimationClip>>();
-		AnimationClip playingClip;
-		double playedAt;
 		public AnimationClip clip;
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -53,17 +46,7 @@ namespace UnityEngine
 			clips.RemoveAll(c => c.Key == newName);
 			if (clip != null) clips.Add(new KeyValuePair<string, AnimationClip>(newName, clip));
 		}
-		public bool Play() { return Play(clip); }
-		public bool Play(string animation) { return Play(clips.Find(c => c.Key == animation).Value); }
-		bool Play(AnimationClip c)
-		{
-			if (c == null) return false;
-			playingClip = c;
-			playedAt = Time.timeAsDouble;
-			return true;
-		}
-		public void Stop() { playingClip = null; }
-		public bool isPlaying { get { return playingClip != null && Time.timeAsDouble - playedAt < playingClip.length; } }
+		public bool Play(string animation) { return clips.Find(c => c.Key == animation).Value != null; }
 	}
 
 	public class Renderer : Component
@@ -82,16 +65,9 @@ namespace UnityEngine
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 	}
 
-	/// <summary>Particles as a count: Emit adds, Clear empties; Play/Stop switch it on and off.</summary>
+	/// <summary>Particles as their start size and speed.</summary>
 	public class ParticleSystem : Component
 	{
 		public float startSize = 1f, startSpeed = 5f;
-		public int particleCount { get; private set; }
-		public bool isPlaying { get; private set; }
-
-		public void Play() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = true; }
-		public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.isPlaying = false; }
-		public void Clear() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.particleCount = 0; }
-		public void Emit(int count) { particleCount += count; }
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): not the engine, a plain replacement that lets the
 // game's scripts run in a console host. MonoBehaviour, coroutines and what they can wait for.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -28,10 +27,8 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public class YieldInstruction { }
-
 	/// <summary>A running routine of a MonoBehaviour; yielding it waits until it ends.</summary>
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly string methodName;
@@ -49,7 +46,7 @@ namespace UnityEngine
 		internal void Stop() { done = true; owner.coroutines.Remove(this); }
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }

@@ -6,13 +6,10 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideAndDontSave = 61 }
+	public enum HideFlags { HideAndDontSave = 61 }
 
 	public class UnityException : Exception
 	{
-		public UnityException() { }
-		public UnityException(string message) : base(message) { }
-		public UnityException(string message, Exception inner) : base(message, inner) { }
 	}
 
 	public class Object
@@ -39,8 +36,7 @@ namespace UnityEngine
 		public override int GetHashCode() { return GetInstanceID(); }
 		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
-		/// <summary>Clones a GameObject (or a component's GameObject) with its whole hierarchy; other
-		/// objects are copied field by field.</summary>
+		/// <summary>Clones a GameObject (or a component's GameObject) with its whole hierarchy.</summary>
 		public static Object Instantiate(Object original)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
@@ -53,8 +49,8 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-		/// <summary>Removes the object at the end of the frame (or after t seconds of game time).</summary>
-		public static void Destroy(Object obj, float t = 0f) { if (!IsNull(obj)) Runtime.QueueDestroy(obj, t); }
+		/// <summary>Removes the object at the end of the frame.</summary>
+		public static void Destroy(Object obj) { if (!IsNull(obj)) Runtime.QueueDestroy(obj); }
 
 		/// <summary>Keeps the object's root GameObject over Application.LoadLevel.</summary>
 		public static void DontDestroyOnLoad(Object target)
@@ -70,7 +66,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Runtime.FindAll(type)).ToArray(); }
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			var list = new List<T>();

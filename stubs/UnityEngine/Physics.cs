@@ -6,27 +6,20 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { VelocityChange = 2 }
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1f, drag = 0f, angularDrag = 0.05f;
+		public float mass = 1f, angularDrag = 0.05f;
 		public bool useGravity = true, isKinematic = false;
 		public Vector3 velocity, angularVelocity;
 
-		/// <summary>Force and Acceleration act over one physics step; Impulse and VelocityChange at once.</summary>
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+		/// <summary>VelocityChange: added to the velocity at once.</summary>
+		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			if (isKinematic) return;
-			switch (mode)
-			{
-				case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-				case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-				case ForceMode.Impulse: velocity += force / mass; break;
-				default: velocity += force; break;
-			}
+			velocity += force;
 		}
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) { AddForce(new Vector3(x, y, z), mode); }
 	}
 
 	public class Collider : Component
@@ -60,7 +53,7 @@ namespace UnityEngine
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 	}
 
 	/// <summary>What a collision message tells a receiver about the other side.</summary>
@@ -74,7 +67,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int AllLayers = -1;
 		const float Skin = 1e-3f;
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 		// Touching pairs from the last step, keyed by instance ids (destroyed objects all equal null).
@@ -98,7 +90,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Colliders whose bounds reach into the sphere, on the layers of the mask.</summary>
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
 		{
 			var list = new List<Collider>();
 			foreach (Collider c in Colliders())
@@ -141,7 +133,6 @@ namespace UnityEngine
 				if (body.destroyed || body.isKinematic || !body.gameObject.activeInHierarchy) continue;
 				if (Held(body)) { body.velocity = body.angularVelocity = Vector3.zero; continue; }
 				if (body.useGravity) body.velocity += gravity * dt;
-				if (body.drag > 0f) body.velocity *= 1f / (1f + body.drag * dt);
 				Vector3 move = body.velocity * dt;
 				if (move.sqrMagnitude == 0f) continue;
 				float t = 1f;
@@ -219,7 +210,7 @@ namespace UnityEngine
 			return new Collision
 			{
 				collider = other, rigidbody = os,
-				contacts = new[] { new ContactPoint { point = point, normal = (self.bounds.center - point).normalized } },
+				contacts = new[] { new ContactPoint { point = point } },
 			};
 		}
 		static void TriggerMessage(string message, (Collider, Collider) p)

@@ -10,15 +10,12 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		public TextAsset(string text) { this.text = text; bytes = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] data)
 		{
-			bytes = data;
 			int bom = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
 			text = Encoding.UTF8.GetString(data, bom, data.Length - bom);
 		}
 		public string text { get; private set; }
-		public byte[] bytes { get; private set; }
 		public override string ToString() { return text; }
 	}
 
@@ -26,8 +23,8 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
 		static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
-		static readonly string[] TextExtensions = { ".json", ".txt", ".bytes", ".xml", ".csv" };
-		static readonly Type[] Placeholders = { typeof(AudioClip), typeof(AnimationClip), typeof(Texture2D), typeof(Texture), typeof(Sprite) };
+		static readonly string[] TextExtensions = { ".json" };
+		static readonly Type[] Placeholders = { typeof(AudioClip), typeof(AnimationClip) };
 
 		internal static void Reset() { prefabs.Clear(); loaded.Clear(); }
 
@@ -65,9 +62,7 @@ namespace UnityEngine
 			}
 			if (Array.IndexOf(Placeholders, type) >= 0)
 			{
-				Object blank = type == typeof(Texture) || type == typeof(Texture2D) ? new Texture2D(1, 1)
-					: type == typeof(Sprite) ? Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f))
-					: (Object)Activator.CreateInstance(type);
+				Object blank = (Object)Activator.CreateInstance(type);
 				blank.name = name;
 				return blank;
 			}
@@ -75,13 +70,6 @@ namespace UnityEngine
 			// An asset asked for by its script type (an atlas, say): a blank asset object carrying it.
 			if (typeof(MonoBehaviour).IsAssignableFrom(type))
 				return Engine.Asset(new GameObject(name)).AddComponent(type);
-			if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) return null;
-			if (typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
-			{
-				var blank = (Object)Activator.CreateInstance(type);
-				blank.name = name;
-				return blank;
-			}
 			return null;
 		}
 	}

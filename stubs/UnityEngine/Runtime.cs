@@ -19,7 +19,6 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static int loading;
 		static string pendingLevel;
-		internal static bool inStep;
 		internal static int frame;
 
 		internal static void Reset()
@@ -31,7 +30,7 @@ namespace UnityEngine
 			}
 			objects.Clear(); behaviours.Clear(); running.Clear(); destroyQueue.Clear();
 			pendingActivation.Clear(); scenes.Clear();
-			loading = 0; pendingLevel = null; inStep = false; frame = 0;
+			loading = 0; pendingLevel = null; frame = 0;
 		}
 
 		// ---- registry ----
@@ -124,9 +123,9 @@ namespace UnityEngine
 		}
 
 		// ---- destroy ----
-		internal static void QueueDestroy(Object obj, float delay)
+		internal static void QueueDestroy(Object obj)
 		{
-			destroyQueue.Add((obj, Time.timeAsDouble + delay));
+			destroyQueue.Add((obj, Time.timeAsDouble));
 		}
 		internal static void DestroyNow(Object obj)
 		{
@@ -206,28 +205,23 @@ namespace UnityEngine
 		// ---- the frame ----
 		internal static void Step()
 		{
-			inStep = true;
-			try
+			frame++;
+			Input.BeginFrame();
+			Time.Advance(Engine.FrameSeconds);
+			RunStarts();
+			Time.fixedAccumulator += Time.deltaTime;
+			while (Time.fixedDeltaTime > 0f && Time.fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
 			{
-				frame++;
-				Input.BeginFrame();
-				Time.Advance(Engine.FrameSeconds);
-				RunStarts();
-				Time.fixedAccumulator += Time.deltaTime;
-				while (Time.fixedDeltaTime > 0f && Time.fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
-				{
-					Time.fixedAccumulator -= Time.fixedDeltaTime;
-					Time.BeginFixed();
-					RunAll("FixedUpdate");
-					Physics.Simulate(Time.fixedDeltaTime);
-					Time.EndFixed();
-				}
-				RunAll("Update");
-				Resume();
-				RunAll("LateUpdate");
-				RunDestroys();
+				Time.fixedAccumulator -= Time.fixedDeltaTime;
+				Time.BeginFixed();
+				RunAll("FixedUpdate");
+				Physics.Simulate(Time.fixedDeltaTime);
+				Time.EndFixed();
 			}
-			finally { inStep = false; }
+			RunAll("Update");
+			Resume();
+			RunAll("LateUpdate");
+			RunDestroys();
 			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; DoLoad(level); }
 		}
 
@@ -338,7 +332,6 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				if (y is Coroutine other && other.done) continue;
 				co.waitingFor = y;
 				co.yieldFrame = frame;
@@ -363,7 +356,6 @@ namespace UnityEngine
 				bool ready;
 				if (w is WaitForSeconds) ready = frame > co.yieldFrame && Time.timeAsDouble + 1e-5 >= co.resumeTime;
 				else if (w is Coroutine c) ready = c.done;
-				else if (w is WWW www) ready = www.isDone && frame > co.yieldFrame;
 				else ready = frame > co.yieldFrame;
 				if (ready) Advance(co);
 			}

@@ -28,11 +28,10 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect textureRect { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, textureRect = rect, name = texture.name };
+			return new Sprite { textureRect = rect, name = texture.name };
 		}
 	}
 

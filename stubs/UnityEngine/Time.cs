@@ -4,7 +4,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static double scaledTime, unscaledTime_, fixedTime_;
+		static double scaledTime, fixedTime_;
 		static float frameDelta, unscaledDelta;
 		static bool inFixed;
 		internal static double fixedAccumulator;
@@ -16,16 +16,14 @@ namespace UnityEngine
 		internal static double timeAsDouble { get { return scaledTime; } }
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : frameDelta; } }
 		public static float smoothDeltaTime { get { return frameDelta; } }
-		/// <summary>Game time that ignores timeScale (the host's frames, not the wall clock), for tweens
-		/// that run while the game is paused.</summary>
-		public static float realtimeSinceStartup { get { return (float)unscaledTime_; } }
+		/// <summary>The frame's game time ignoring timeScale (the host's frames, not the wall clock), for
+		/// tweens that run while the game is paused.</summary>
 		public static float unscaledDeltaTime { get { return unscaledDelta; } }
 		public static int frameCount { get { return Runtime.frame; } }
 
 		internal static void Advance(float seconds)
 		{
 			unscaledDelta = seconds;
-			unscaledTime_ += seconds;
 			frameDelta = seconds * timeScale;
 			scaledTime += frameDelta;
 		}
@@ -33,7 +31,7 @@ namespace UnityEngine
 		internal static void EndFixed() { inFixed = false; }
 		internal static void Reset()
 		{
-			scaledTime = unscaledTime_ = fixedTime_ = fixedAccumulator = 0;
+			scaledTime = fixedTime_ = fixedAccumulator = 0;
 			frameDelta = unscaledDelta = 0f;
 			inFixed = false;
 			timeScale = 1f;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World = 0, Self = 1 }
+	public enum Space { World = 0 }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -31,13 +31,11 @@ namespace UnityEngine
 			get { return parentT is null ? localRot : parentT.rotation * localRot; }
 			set { localRot = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		/// <summary>World scale, products of the local scales (rotation ignored).</summary>
 		public Vector3 lossyScale { get { return parentT is null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); } }
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -51,19 +49,17 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, localScl.x), Div(v.y, localScl.y), Div(v.z, localScl.z));
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public void Translate(Vector3 t, Space relativeTo = Space.Self) { position += relativeTo == Space.World ? t : TransformDirection(t); }
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
+		/// <summary>In world space (Space.World).</summary>
+		public void Translate(Vector3 t, Space relativeTo) { position += t; }
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
+		/// <summary>About the world axes (Space.World).</summary>
+		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
+			rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 d = worldPosition - position;
@@ -72,7 +68,6 @@ namespace UnityEngine
 
 		/// <summary>Setting the parent keeps the world position, rotation and scale.</summary>
 		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(newParent, parentT)) return;

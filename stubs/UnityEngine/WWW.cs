@@ -10,14 +10,11 @@ namespace UnityEngine
 	public class WWW : IDisposable
 	{
 		byte[] data;
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 
 		public WWW(string url)
 		{
-			this.url = url;
 			string path = url;
 			if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase)) path = Uri.UnescapeDataString(url.Substring(7));
 			else if (url.Contains("://")) { error = "Unsupported URL: no network in this host (" + url + ")"; return; }
@@ -28,7 +25,6 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes { get { return data ?? new byte[0]; } }
 		public string text
 		{
 			get
@@ -37,10 +33,6 @@ namespace UnityEngine
 				int bom = data.Length >= 3 && data[0] == 0xEF && data[1] == 0xBB && data[2] == 0xBF ? 3 : 0;
 				return Encoding.UTF8.GetString(data, bom, data.Length - bom);
 			}
-		}
-		public Texture2D texture
-		{
-			get { var t = new Texture2D(1, 1); t.LoadImage(data); return t; }
 		}
 		public void Dispose() { }
 	}
