@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// The game's Facebook score calls on top of FacebookSDKFacade.
@@ -29,26 +27,10 @@ public static class FacebookUtil
 	}
 
 	/// <summary>
-	/// Loads the app's scores (each a dictionary with "user" and "score"), highest first.
+	/// Loads the app's scores, each a dictionary with "user" and "score".
 	/// </summary>
-	public static void FriendScores(Action<bool, List<object>> callback)
+	public static void FriendScores(FacebookSDKFacade.OnLoadScores callback)
 	{
-		FacebookSDKFacade.FriendScores(delegate(bool succeeded, List<object> scores) {
-			// OrderByDescending is stable, so equal scores keep the service's order.
-			if (succeeded && scores != null)
-				scores = scores.OrderByDescending(ScoreOf).ToList();
-			if (callback != null)
-				callback(succeeded, scores);
-		});
-	}
-
-	private static long ScoreOf(object entry)
-	{
-		Dictionary<string, object> dict = entry as Dictionary<string, object>;
-		object score;
-		long value;
-		if (dict != null && dict.TryGetValue("score", out score) && score != null && long.TryParse(score.ToString(), out value))
-			return value;
-		return 0L;
+		FacebookSDKFacade.FriendScores(callback);
 	}
 }
