@@ -57,12 +57,18 @@ public abstract class GameTest : IDisposable
 	/// <summary>From the title to a round in play: start, wait for the cut-in, skip it.</summary>
 	protected static void StartRound(bool tutorialShown = true)
 	{
-		typeof(GameCore).GetField("isAlreadyShowTutorial", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, tutorialShown);
+		SetTutorialShown(tutorialShown);
 		Load("title");
 		Run("click StartButton");
 		Host.Wait(4f);
 		Run("click SkipButton");
 		Host.Wait(2f);
+	}
+
+	/// <summary>GameCore shows the how-to-play once per app run, through a static flag.</summary>
+	protected static void SetTutorialShown(bool shown)
+	{
+		typeof(GameCore).GetField("isAlreadyShowTutorial", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, shown);
 	}
 
 	/// <summary>Throws the food (101 unless given) with a tap at the screen's centre, which aims at the bowl, and waits for it to land.</summary>

@@ -19,7 +19,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void RoundStartsWithCutInThenTutorial()
 	{
-		typeof(GameCore).GetField("isAlreadyShowTutorial", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		SetTutorialShown(false);
 		Load("title");
 		Run("click StartButton");
 		Host.Wait(4f);
