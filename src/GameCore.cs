@@ -1244,10 +1244,10 @@ public class GameCore : DnMonoBehaviour
 
 			GeneralFood[] foods = FindObjectsOfType<GeneralFood>();
 			foreach (GeneralFood food in foods) {
+				if (food is Donburi) continue;
 				food.Falled();
 			}
 
-			// The debug flag is restored only when no exception occurs.
 			GameDebugPanel.isNoGuiltyMode = prevIsNoGuiltyMode;
 		}
 		catch {}

@@ -330,6 +330,7 @@ public class JobTests : GameTest
 		Run("tap 0 0");
 		Host.Wait(4f);
 		Assert.Equal(0f, Core.GameData.GuiltyPoint);
+		Run("click NoGuiltyToggle");
 		Run("click TheWorldToggle");
 		Assert.Equal(0f, Time.timeScale);
 		Run("click TheWorldToggle");
@@ -353,6 +354,7 @@ public class JobTests : GameTest
 		Run("click PurgeAllFoodsButton");
 		Host.Wait(0.1f);
 		Assert.Empty(Core.ThrowedFoodReferences);
+		Assert.False(GameDebugPanel.isNoGuiltyMode);
 		Run("click ExtraFoodMasterLoadButton");
 		Assert.Contains("Loaded FoodMaster: Built-in", console.ToString());
 		Run("click DebugPanelCloseButton");
