@@ -237,6 +237,11 @@ public class JobTests : GameTest
 		Assert.Contains("RankingCell1", screen);
 		Assert.Contains(DnLocalizationManager.Get("x_points", UserDataModel.HighScore), screen);
 		Assert.False(UserDataModel.NeedToUploadFacebookHighScore);
+
+		FacebookSDKFacade facade = FacebookSDKFacade.Instance;
+		Run("click ReplayButton");
+		Host.Wait(0.1f);
+		Assert.Same(facade, FacebookSDKFacade.Instance);
 	}
 
 	[Fact]

@@ -19,7 +19,7 @@ namespace UnityEngine
 		/// <summary>Settable so tests can take the network away.</summary>
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-		internal static string DefaultDataPath { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "MashiMashi"); } }
+		internal static string DefaultDataPath { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "MashiMashi"); } }
 		internal static void SetDataPath(string dir) { dataPath = dir; }
 		/// <summary>A folder that persists across runs, outside the repo (Engine.SetDataPath moves it).</summary>
 		public static string persistentDataPath
@@ -31,8 +31,8 @@ namespace UnityEngine
 			get { string p = Path.Combine(dataPath ?? DefaultDataPath, "cache"); Directory.CreateDirectory(p); return p; }
 		}
 
-		/// <summary>Destroys the scene's objects (not DontDestroyOnLoad ones nor assets) and runs the
-		/// scene's builder; during a frame this happens at its end.</summary>
+		/// <summary>Destroys the scene's objects (not DontDestroyOnLoad or HideAndDontSave ones, nor
+		/// assets) and runs the scene's builder; during a frame this happens at its end.</summary>
 		public static void LoadLevel(string name) { Runtime.LoadLevel(name); }
 		/// <summary>Writes a blank PNG of the screen's size; a relative name goes under persistentDataPath.</summary>
 		public static void CaptureScreenshot(string filename)

@@ -191,7 +191,7 @@ namespace UnityEngine
 			Action build;
 			if (!scenes.TryGetValue(name, out build)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been registered (Engine.RegisterScene)."); return; }
 			foreach (GameObject go in Scene())
-				if (!go.destroyed && go.transform.parentT is null && !go.keepOnLoad) DestroyNow(go);
+				if (!go.destroyed && go.transform.parentT is null && !go.keepOnLoad && go.hideFlags != HideFlags.HideAndDontSave) DestroyNow(go);
 			destroyQueue.RemoveAll(d => d.obj.destroyed);
 			Application.loadedLevelName = name;
 			loading++;
