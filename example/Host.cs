@@ -19,11 +19,13 @@ public static class Host
 		case "drag": Drag(Number(words, 1), Number(words, 2)); break;
 		case "scroll": Engine.Scroll(Number(words, 1)); Engine.Step(); break;
 		case "click": note = Click(string.Join(" ", words.Skip(1))) ? "" : "(nothing to click)\n"; break;
+		case "choose": note = Choose(words.Length > 1 ? words[1] : "", string.Join(" ", words.Skip(2))) ? "" : "(no such list or item)\n"; break;
+		case "network": Application.internetReachability = words.Length > 1 && words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
 		case "back": Engine.PressKey(KeyCode.Escape); Engine.Step(); break;
 		case "alert": note = DnNativeDialogManager.PressButton((int)Number(words, 1)) ? "" : "(no alert)\n"; break;
 		case "wait": Wait(Number(words, 1)); break;
 		case "look": break;
-		default: note = "commands: tap X Y, drag DX DY, scroll D, click NAME, back, alert N, wait S, look, quit\n"; break;
+		default: note = "commands: tap X Y, drag DX DY, scroll D, click NAME, choose LIST ITEM, network on|off, back, alert N, wait S, look, quit\n"; break;
 		}
 		return note + Look();
 	}
@@ -68,7 +70,8 @@ public static class Host
 		return UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == name)?.gameObject;
 	}
 
-	/// <summary>A UI click as NGUI's UICamera sends it: OnClick to the object; refused while TouchGuard is on.</summary>
+	/// <summary>A UI click as NGUI's UICamera sends it: OnClick to the object from the next frame's
+	/// Update, then one more frame to show its result; refused while TouchGuard is on.</summary>
 	public static bool Click(string name)
 	{
 		GameObject target = Find(name);
@@ -76,12 +79,31 @@ public static class Host
 		{
 			return false;
 		}
-		UICamera.Notify(target, "OnClick", null);
+		UICamera.pendingClick = target;
+		Engine.Step();
 		Engine.Step();
 		return true;
 	}
 
-	/// <summary>The screen as text: scene, game state, visible widgets and open native alerts.</summary>
+	/// <summary>Selects the first item of the named popup list that starts with the given text, through
+	/// the list's value, as a user's choice does: the list opens in one frame and the item is picked
+	/// after it; refused while TouchGuard is on.</summary>
+	public static bool Choose(string name, string item)
+	{
+		UIPopupList list = Find(name)?.GetComponent<UIPopupList>();
+		string chosen = list?.items.FirstOrDefault(i => i.StartsWith(item));
+		if (chosen == null || TouchGuard.IsGuarded)
+		{
+			return false;
+		}
+		Engine.Step();
+		list.value = chosen;
+		Engine.Step();
+		return true;
+	}
+
+	/// <summary>The screen as text: scene, game state, visible widgets, popup lists' selected items and
+	/// open native alerts.</summary>
 	public static string Look()
 	{
 		var text = new StringBuilder("== " + Application.loadedLevelName);
@@ -93,13 +115,20 @@ public static class Host
 		text.AppendLine(TouchGuard.IsGuarded ? " | touch guarded" : "");
 		foreach (UIWidget widget in UnityEngine.Object.FindObjectsOfType<UIWidget>().Reverse())
 		{
-			if (!widget.enabled || Alpha(widget) <= 0f)
+			if (!widget.enabled || Alpha(widget.transform) <= 0f)
 			{
 				continue;
 			}
 			string shown = widget is UILabel ? "\"" + ((UILabel)widget).text + "\"" : widget is UISprite ? "[" + ((UISprite)widget).spriteName + "]" + (((UISprite)widget).fillAmount < 1f ? " " + Mathf.RoundToInt(((UISprite)widget).fillAmount * 100f) + "%" : "") : "";
 			UIToggle toggle = widget.GetComponent<UIToggle>();
 			text.AppendLine("  " + widget.name + " " + shown + (toggle != null ? (toggle.value ? " on" : " off") : ""));
+		}
+		foreach (UIPopupList list in UnityEngine.Object.FindObjectsOfType<UIPopupList>().Reverse())
+		{
+			if (list.enabled && Alpha(list.transform) > 0f)
+			{
+				text.AppendLine("  " + list.name + " <" + list.value + ">");
+			}
 		}
 		foreach (var alert in DnNativeDialogManager.OpenAlerts)
 		{
@@ -108,10 +137,10 @@ public static class Host
 		return text.ToString();
 	}
 
-	static float Alpha(UIWidget widget)
+	static float Alpha(Transform transform)
 	{
 		float alpha = 1f;
-		for (Transform t = widget.transform; t != null; t = t.parent)
+		for (Transform t = transform; t != null; t = t.parent)
 		{
 			UIWidget w = t.GetComponent<UIWidget>();
 			alpha *= w != null ? w.alpha : 1f;

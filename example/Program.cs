@@ -10,6 +10,7 @@ public static class Program
 		Scenes.Register();
 		Application.LoadLevel(args.Length > 0 ? args[0] : "title");
 		Engine.Step();
+		Engine.Step();
 		Console.WriteLine(Host.Look());
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")

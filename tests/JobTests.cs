@@ -35,6 +35,7 @@ public class JobTests : GameTest
 		string screen = Host.Look();
 		Assert.Contains("HowToPlayNextButton", screen);
 		Assert.Contains(" tap ", screen);
+		Assert.Contains("gaugeSprite [] 0%", screen);
 	}
 
 	[Fact]
@@ -169,6 +170,10 @@ public class JobTests : GameTest
 		Assert.Contains("finishTextSprite", Host.Look());
 		Host.Wait(4f);
 		Assert.Equal(GameState.Complete, Core.GameState);
+		Host.Wait(4f);
+		string finish = Host.Look();
+		Assert.Contains("completeTextSprite", finish);
+		Assert.Contains("tapToNextText", finish);
 	}
 
 	[Fact]
@@ -224,12 +229,12 @@ public class JobTests : GameTest
 		FinishRound();
 		Assert.Contains("LoginButton", Host.Look());
 
-		Application.internetReachability = NetworkReachability.NotReachable;
+		Run("network off");
 		Run("click LoginButton");
 		Assert.Contains(DnLocalizationManager.Get("facebook_login_failed"), Host.Look());
 		Run("alert 0");
 
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Run("network on");
 		Run("click LoginButton");
 		Host.Wait(2f);
 		string screen = Host.Look();
@@ -342,8 +347,7 @@ public class JobTests : GameTest
 		Run("click BenchmarkToggle");
 		Assert.False(Object.FindObjectOfType<DnDebugIndicator>().show);
 
-		UIPopupList foods = Host.Find("FoodList").GetComponent<UIPopupList>();
-		foods.value = foods.items.First(item => item.StartsWith("104:"));
+		Assert.Contains("NextFoodSprite [104]", Run("choose FoodList 104"));
 		Assert.Equal(104, Core.NextFoodId);
 		Run("click 100kcalButton");
 		Run("click CalorieDoubleButton");
@@ -370,11 +374,10 @@ public class JobTests : GameTest
 	public void DebugSceneEditsSaveDataAndPreviewsDialogs()
 	{
 		Load("title");
-		Run("click DebugSceneButton");
+		Assert.Contains("DataPath: " + dataPath, Run("click DebugSceneButton"));
 		Run("click UnlockAllFoodButton");
 		Assert.Equal(FoodDataModel.Foods.Count, UserDataModel.UnlockedFood.Count);
-		UIPopupList customers = Host.Find("CustomerList").GetComponent<UIPopupList>();
-		customers.value = customers.items[2];
+		Run("choose CustomerList 103");
 		Run("click SelectCustomerButton");
 		Assert.Equal(103, UserDataModel.CurrentCustomer);
 		Run("click Calorie:+1");
@@ -472,6 +475,8 @@ public class JobTests : GameTest
 		Assert.Contains("\"first\"", Host.Look());
 		Host.Wait(4f);
 		Assert.Contains("\"second\"", Host.Look());
+		Host.Wait(4f);
+		Assert.DoesNotContain("\"second\"", Host.Look());
 		Core.SetFoodToSpecifiedHeightForDebug(30f);
 		Host.Wait(0.1f);
 		Assert.False(Host.Find("Cloud").renderer.enabled);

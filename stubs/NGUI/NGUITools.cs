@@ -46,4 +46,15 @@ public class UICamera : MonoBehaviour
 	{
 		if (go != null && go.activeInHierarchy) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
 	}
+
+	// The host's click, delivered from the scene's UICamera's Update, after that frame's Starts, as
+	// NGUI delivers a touch.
+	public static GameObject pendingClick;
+
+	void Update()
+	{
+		GameObject target = pendingClick;
+		pendingClick = null;
+		Notify(target, "OnClick", null);
+	}
 }
