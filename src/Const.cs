@@ -186,7 +186,7 @@ public class Const : MonoBehaviour {
 	public const string GOOGLE_PLAY_ID = "YOUR_GOOGLE_PLAY_ID";
 	public const string FACEBOOK_SCOPE = "publish_actions";
 
-	// フードの数が少ない時に開発用にFoodMasterの他に読み込むファイルのパス
+	// フードの数が少ない時に開発用にFoodMasterの他に読み込むファイルのパス (under persistentDataPath)
 	public const string DEBUG_EXTRA_FOOD_MASTER_BASE_PATH = "";
 	/// <summary>
 	/// Number of extra debug food master files read besides FoodMaster.

@@ -72,12 +72,11 @@ public class CustomerCutInCommentDataModel : DnSingletonDnMonoBehaviour<Customer
 			
 			foreach (CustomerCutInComment data in loadedComment)
 			{
-				// Dictionary.Add throws on a duplicate customerId, which is not a UnityException
-				// and so escapes the catch below, leaving isInitialized false.
+				// Dictionary.Add throws on a duplicate customerId; the catch below reports it.
 				comment.Add(data.customerId, data.comment);
 			}
 		}
-		catch (UnityException e)
+		catch (System.Exception e)
 		{
 			Debug.LogWarning("CustomerCutInComment.json Parse Error: " + e.Message);
 		}

@@ -86,7 +86,7 @@ public class CustomerResultCommentDataModel : DnSingletonDnMonoBehaviour<Custome
 				}
 			}
 		}
-		catch (UnityException e)
+		catch (System.Exception e)
 		{
 			Debug.LogWarning("CustomerResultComment.json Parse Error: " + e.Message);
 		}

@@ -101,8 +101,8 @@ public class DialogBase : DnMonoBehaviour
         gameObject.SetActive(true);
         OpenEffect(delegate
         {
-            // The touch guard is only released when the foreground tween completes; with no
-            // foreground, onFinished and OnOpen never run.
+            // The touch guard is released when the foreground tween completes, or at once with no
+            // foreground.
             TouchGuard.Guard(false);
             OnOpen();
         });
@@ -128,7 +128,7 @@ public class DialogBase : DnMonoBehaviour
             HOTween.Kill(foreground);
             HOTween.To(foreground, 0.3f, new TweenParms()
                 .Prop("localScale", Vector3.one)
-                .Ease(EaseType.EaseInElastic, 1.5f, 0.8f)
+                .Ease(EaseType.EaseOutElastic, 1.5f, 0.8f)
                 .OnComplete(() =>
                 {
                     if (onFinished != null)
@@ -136,6 +136,10 @@ public class DialogBase : DnMonoBehaviour
                         onFinished();
                     }
                 }));
+        }
+        else if (onFinished != null)
+        {
+            onFinished();
         }
         if (background != null)
         {

@@ -561,7 +561,9 @@ public class FacebookSDKFacade : MonoBehaviour {
                 } else {
                     Trace("FacebookSDKFacade: " + result.Text);
                     HashSet<string> permissions = DeserializePermissions(result.Text);
-                    callback(true, permissions);
+                    if (callback != null) {
+                        callback(true, permissions);
+                    }
                 }
         });
     }
@@ -574,15 +576,19 @@ public class FacebookSDKFacade : MonoBehaviour {
         if (activePermissions == null) {
             InternalGetPermissions(delegate(bool succeeded, HashSet<string> permissions) {
             if (!succeeded) {
-                callback(false);
+                if (callback != null) {
+                    callback(false);
+                }
                 return;
             }
             // The first successful fetch fills the cache. A failed fetch leaves it null, so the
             // next call tries the server again.
             RewritePermissionsCache(permissions);
-            callback(true, activePermissions);
+            if (callback != null) {
+                callback(true, activePermissions);
+            }
             });
-        } else {
+        } else if (callback != null) {
             // While the cache is filled, no request is made. Permissions changed on the server are
             // not seen here until logout clears the cache or a login refreshes it.
             callback(true, activePermissions);

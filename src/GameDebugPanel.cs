@@ -175,14 +175,13 @@ public class GameDebugPanel : MonoBehaviour
             yield break;
         }
 
-        using (var www = new WWW(path))
+        using (var www = new WWW("file://" + Application.persistentDataPath + "/" + Const.DEBUG_EXTRA_FOOD_MASTER_BASE_PATH + path))
         {
-            float downloadStartTime = Time.time;
+            // Real time, so the timeout runs while time is frozen.
+            float downloadStartTime = Time.realtimeSinceStartup;
             while (!www.isDone)
             {
-                // The timeout uses Time.time, which stops while timeScale is 0, so with time
-                // frozen the timeout never triggers.
-                if ((Time.time - downloadStartTime) > 5.0f) // download timeout
+                if ((Time.realtimeSinceStartup - downloadStartTime) > 5.0f) // download timeout
                 {
                     print("download timeout");
                     yield break;

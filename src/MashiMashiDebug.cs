@@ -196,7 +196,7 @@ public class MashiMashiDebug : MonoBehaviour
 
         // Unlike the panel version, this one does not refresh any game state after loading; the
         // new data applies when it is next read.
-        using (var www = new WWW(path))
+        using (var www = new WWW("file://" + Application.persistentDataPath + "/" + Const.DEBUG_EXTRA_FOOD_MASTER_BASE_PATH + path))
         {
             float downloadStartTime = Time.time;
             while (!www.isDone)

@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using State = FacebookSDKFacade.FACEBOOK_RESPONSE_STATE;
@@ -53,8 +55,10 @@ public class ServiceTests : GameTest
 		Assert.Equal(State.SUCCEEDED, state);
 		Assert.Equal(Me, user);
 
+		FacebookSDKFacade.GetPermissions(); // no callback: fetched and cached all the same
 		HashSet<string> granted = null;
 		FacebookSDKFacade.GetPermissions((ok, permissions) => granted = permissions);
+		FacebookSDKFacade.GetPermissions();
 		Assert.Superset(new HashSet<string> { "basic_info", "email", "publish_actions" }, granted);
 
 		// Cached: answered with no network.
@@ -163,6 +167,10 @@ public class ServiceTests : GameTest
 		Host.Wait(0.4f);
 		Assert.False(TouchGuard.IsGuarded);
 		Assert.NotNull(Host.Find("SaveButton")); // its OnOpen shows the buttons
+		dialog.foreground = null;
+		TouchGuard.Guard(true);
+		dialog.Open();
+		Assert.False(TouchGuard.IsGuarded); // with no foreground to scale in, at once
 
 		dialog.Close();
 		Assert.False(dialog.gameObject.activeSelf);
@@ -223,16 +231,54 @@ public class ServiceTests : GameTest
 	}
 
 	[Fact]
-	public void AMissingOrBrokenExtraFoodMasterLeavesTheFoodTableAsItWas()
+	public void ExtraFoodMastersAreReadFromTheDataFolderAndAMissingOrBrokenOneChangesNothing()
 	{
 		Load("debug");
 		List<FoodData> foods = FoodDataModel.Foods.Values.ToList();
 		Directory.CreateDirectory(dataPath);
-		string broken = Path.Combine(dataPath, "broken.json");
-		File.WriteAllText(broken, "[{\"foodId\": 1,");
+		File.WriteAllText(Path.Combine(dataPath, "broken.json"), "[{\"foodId\": 1,");
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "Master", "FoodMaster.json"), Path.Combine(dataPath, "001.json"));
 
-		Assert.Contains("LoadExtraFoodMaster failed", LoadExtraFoodMaster(Path.Combine(dataPath, "missing.json")));
-		Assert.Contains("ExtraFoodMaster parse error.", LoadExtraFoodMaster(broken));
+		Assert.Contains("LoadExtraFoodMaster failed", LoadExtraFoodMaster("missing.json"));
+		Assert.Contains("ExtraFoodMaster parse error.", LoadExtraFoodMaster("broken.json"));
 		Assert.Equal(foods, FoodDataModel.Foods.Values);
+		Assert.Contains("Loaded FoodMaster:001.json", LoadExtraFoodMaster("001.json"));
+	}
+
+	[Fact]
+	public void MissingCommentFilesAreReportedAndLeaveNoComments()
+	{
+		string master = Path.Combine(AppContext.BaseDirectory, "Resources", "Master");
+		string[] files = { "CustomerCutInComment", "CustomerResultComment" };
+		Type[] models = { typeof(CustomerCutInCommentDataModel), typeof(CustomerResultCommentDataModel) };
+		foreach (string file in files)
+		{
+			File.Move(Path.Combine(master, file + ".json"), Path.Combine(master, file + ".moved"));
+		}
+		try
+		{
+			Reload(models);
+			Assert.Empty(CustomerCutInCommentDataModel.Comment);
+			Assert.Empty(CustomerResultCommentDataModel.CustomerData);
+			Assert.Contains("CustomerCutInComment.json Parse Error", console.ToString());
+			Assert.Contains("CustomerResultComment.json Parse Error", console.ToString());
+		}
+		finally
+		{
+			foreach (string file in files)
+			{
+				File.Move(Path.Combine(master, file + ".moved"), Path.Combine(master, file + ".json"));
+			}
+			Reload(models);
+		}
+	}
+
+	/// <summary>Makes the comment models load their files again on the next read.</summary>
+	static void Reload(Type[] models)
+	{
+		foreach (Type model in models)
+		{
+			model.GetField("isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		}
 	}
 }

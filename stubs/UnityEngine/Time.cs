@@ -4,7 +4,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		static double scaledTime, fixedTime_;
+		static double scaledTime, fixedTime_, unscaledTime;
 		static float frameDelta, unscaledDelta;
 		static bool inFixed;
 		internal static double fixedAccumulator;
@@ -19,11 +19,14 @@ namespace UnityEngine
 		/// <summary>The frame's game time ignoring timeScale (the host's frames, not the wall clock), for
 		/// tweens that run while the game is paused.</summary>
 		public static float unscaledDeltaTime { get { return unscaledDelta; } }
+		/// <summary>The host's frames' time since the start, ignoring timeScale.</summary>
+		public static float realtimeSinceStartup { get { return (float)unscaledTime; } }
 		public static int frameCount { get { return Runtime.frame; } }
 
 		internal static void Advance(float seconds)
 		{
 			unscaledDelta = seconds;
+			unscaledTime += seconds;
 			frameDelta = seconds * timeScale;
 			scaledTime += frameDelta;
 		}
@@ -31,7 +34,7 @@ namespace UnityEngine
 		internal static void EndFixed() { inFixed = false; }
 		internal static void Reset()
 		{
-			scaledTime = fixedTime_ = fixedAccumulator = 0;
+			scaledTime = fixedTime_ = unscaledTime = fixedAccumulator = 0;
 			frameDelta = unscaledDelta = 0f;
 			inFixed = false;
 			timeScale = 1f;
