@@ -112,7 +112,8 @@ public class CaptureDialog : DialogBase {
 
 	protected override void OnClose()
 	{
-		// The dialog is used once: closing it destroys the object.
+		// The dialog is used once: closing it destroys the object and its screenshot texture.
+		Destroy(screenshot.mainTexture);
 		Destroy(gameObject);
 	}
 }

@@ -28,6 +28,12 @@ public class CustomerCommentIndicator : MonoBehaviour
 				}
 		}
 
+		// Deactivation stops the coroutine, so the next comment starts it again.
+		void OnDisable()
+		{
+				isPlaying = false;
+		}
+
 		private IEnumerator ShowComment()
 		{
 				isPlaying = true;

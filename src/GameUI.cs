@@ -219,8 +219,7 @@ public class GameUI : MonoBehaviour
 				tapToNextText.alpha = 0;
 
 				Holoville.HOTween.HOTween.To(completeTextSprite, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(Holoville.HOTween.EaseType.Linear));
-				// Loops forever as a yoyo after a 3s delay; HideCompleteTextImage only deactivates
-				// the objects and does not kill this tween.
+				// Loops forever as a yoyo after a 3s delay, until HideCompleteTextImage kills it.
 				Holoville.HOTween.HOTween.To(tapToNextText, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(Holoville.HOTween.EaseType.EaseOutCubic).Delay(3).Loops(-1, Holoville.HOTween.LoopType.Yoyo));
 		}
 
@@ -228,6 +227,7 @@ public class GameUI : MonoBehaviour
 		{
 				completeTextSprite.gameObject.SetActive(false);
 				tapToNextText.gameObject.SetActive(false);
+				Holoville.HOTween.HOTween.Kill(tapToNextText);
 		}
 
 		public void HideAll()
@@ -259,6 +259,7 @@ public class GameUI : MonoBehaviour
 		public IEnumerator StartGameStartCutIn(int customerId, string serif, int targetCalorie)
 		{
 				cutinContainer.gameObject.SetActive(true);
+				cutinTargetCalorieIndicator.gameObject.SetActive(true);
 				cutinTargetCalorieIndicator.transform.localScale = Vector3.one * 3;
 				cutinTargetCalorie.text = targetCalorie.ToString();
 				cutinTargetCalorieIndicator.alpha = 0;

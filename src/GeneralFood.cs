@@ -334,9 +334,12 @@ public class GeneralFood : MonoBehaviour
 
     public void Dispose()
     {
-        // Removed from the shared list before it is destroyed, so loops over that list never reach
-        // a destroyed piece.
-        main.ThrowedFoodReferences.Remove(this);
+        // Removed from the shared list before it is destroyed, with the pieces it absorbed, so
+        // loops over that list never reach a destroyed piece.
+        foreach (GeneralFood food in GetComponentsInChildren<GeneralFood>())
+        {
+            main.ThrowedFoodReferences.Remove(food);
+        }
         Destroy(gameObject);
     }
 }

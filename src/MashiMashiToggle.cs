@@ -203,11 +203,11 @@ public class MashiMashiToggle : MonoBehaviour
         Debug.Log("toggle enabled : " + enabled);
         Debug.Log("UIToggle.current.value : " + UIToggle.current.value);
 
-        // Disabled toggles ignore changes, keeping the sprite as it was.
-        if (enabled)
+        // Disabled toggles ignore changes, keeping the sprite as it was; so do toggles with custom
+        // sprites, which have no imageButton.
+        if (enabled && !useCustomSprite)
         {
-            // On state swaps normal and hover to the pressed sprite so it stays looking pressed;
-            // imageButton is null if useCustomSprite is set.
+            // On state swaps normal and hover to the pressed sprite so it stays looking pressed.
             if (UIToggle.current.value)
             {
                 // toggle on

@@ -27,11 +27,10 @@ public class OpenCaptureDialogButton : DnMonoBehaviour
 
 		float t = 0f;
 		float timeout = 5f;
-		// Time.deltaTime is added once per 0.1 s wait, so t counts frames, not seconds, and the 5
-		// timeout is not exactly 5 seconds. If the capture is never written, no dialog opens.
+		// 0.1 s is added per 0.1 s wait. If the capture is never written, no dialog opens.
 		while(!File.Exists(filePath) && t < timeout)
 		{
-			t += Time.deltaTime;
+			t += 0.1f;
 			yield return new WaitForSeconds(0.1f);
 		}
 		if(t < timeout)

@@ -106,9 +106,10 @@ public class ResultDialog : DialogBase {
 		// gives 290*200/400 = 145; this is integer arithmetic, so it rounds down.
 		customerSprite.width = customerSprite.height * (info.paddingLeft + info.width + info.paddingRight) / (info.paddingTop + info.height + info.paddingBottom);
 
-		for (int i = 0; i < starNum; i++) {
-			rankStars[i].gameObject.SetActive(true);
-			// Earned stars are turned on but hidden; PlayEffects animates only the active ones.
+		for (int i = 0; i < rankStars.Length; i++) {
+			rankStars[i].gameObject.SetActive(i < starNum);
+			// Earned stars are turned on but hidden, the others off; PlayEffects animates only the
+			// active ones.
 			rankStars[i].alpha = 0f;
 		}
 

@@ -126,9 +126,7 @@ public class SsButton : MonoBehaviour
 				Application.CaptureScreenshot(filePath);
 				float t = 0;
 				while (!File.Exists(fileFullPath) && t < timeout) {
-						// Adding deltaTime per 0.1s wait undercounts elapsed time, so the real
-						// timeout can exceed 5 seconds.
-						t += Time.deltaTime;
+						t += 0.1f;
 						yield return new WaitForSeconds(0.1f);
 				}
 				if (t < timeout) {

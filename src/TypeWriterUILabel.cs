@@ -65,11 +65,11 @@ public class TypeWriterUILabel : MonoBehaviour
         if (this.startTime >= 0)
         {
             // Progress runs 0 to 1 over durationForOneChar times the length; e.g. 10 chars at 0.1
-            // s reach 1 after 1 s. An empty text divides by zero, giving a non-number progress.
+            // s reach 1 after 1 s. An empty text is shown at once.
             float progress = (Time.time - this.startTime) / (this.durationForOneChar * this.originalText.Length);
             int charIndex = (int)(this.originalText.Length * progress);
 
-            if (charIndex >= this.originalText.Length)
+            if (this.originalText.Length == 0 || charIndex >= this.originalText.Length)
             {
                 this.startTime = -1;
                 this.setLabel(this.originalText);
@@ -113,6 +113,7 @@ public class TypeWriterUILabel : MonoBehaviour
     public void SetTextWithoutAnimation(string text)
     {
         this.originalText = text;
+        this.startTime = -1;
         this.setLabel(text);
     }
 

@@ -36,6 +36,12 @@ public class JobTests : GameTest
 		Assert.Contains("HowToPlayNextButton", screen);
 		Assert.Contains(" tap ", screen);
 		Assert.Contains("gaugeSprite [] 0%", screen);
+
+		// A later cut-in shows its target calories too.
+		GameUI ui = Object.FindObjectOfType<GameUI>();
+		ui.StartCoroutine(ui.StartGameStartCutIn(101, "again", 2000));
+		Host.Wait(4f);
+		Assert.Contains("\"2000\"", Host.Look());
 	}
 
 	[Fact]
@@ -194,6 +200,10 @@ public class JobTests : GameTest
 		Run("click CloseButton");
 		Run("click ShareButton");
 		Assert.Contains("[Share]", console.ToString());
+		// Set up again for a lower rank, it shows only that rank's stars.
+		result.Setup(new GameDataModel(100000, Const.MAX_GUILTY_POINT, Const.FIRST_GIVE_ABURA_HEIGHT, 101, 0), new PlayResults());
+		result.Setup(new GameDataModel(500, Const.MAX_GUILTY_POINT, Const.FIRST_GIVE_ABURA_HEIGHT, 101, 0), new PlayResults());
+		Assert.Equal(0, result.rankStars.Count(star => star.gameObject.activeSelf));
 		Run("click ReplayButton");
 		Assert.True(core == null);
 		Assert.NotNull(Core);
@@ -512,6 +522,17 @@ public class JobTests : GameTest
 		image.GetComponent<UI2DSprite>().sprite2D = Sprite.Create(new Texture2D(300, 200), new Rect(0f, 0f, 300f, 200f), Vector2.zero);
 		image.AdjustSize();
 		Assert.Equal((150, 100), (image.GetComponent<UI2DSprite>().width, image.GetComponent<UI2DSprite>().height));
+
+		// A toggle with sprites of its own keeps them when switched.
+		var custom = new GameObject("CustomToggle", typeof(UIToggle));
+		custom.SetActive(false);
+		MashiMashiToggle toggle = custom.AddComponent<MashiMashiToggle>();
+		typeof(MashiMashiToggle).GetField("useCustomSprite", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(toggle, true);
+		custom.SetActive(true);
+		Engine.Step();
+		custom.GetComponent<UISprite>().spriteName = "own";
+		custom.GetComponent<UIToggle>().value = true;
+		Assert.Equal("own", custom.GetComponent<UISprite>().spriteName);
 
 		Host.Wait(1f);
 		Assert.InRange(record.widget.alpha, 0.9f, 1f);
