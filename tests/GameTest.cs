@@ -14,6 +14,8 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "mashi-test-" + Guid.NewGuid().ToString("N"));
 	protected readonly StringWriter console = new StringWriter();
+	/// <summary>The game's master data as the build copies it.</summary>
+	protected static readonly string masterPath = Path.Combine(AppContext.BaseDirectory, "Resources", "Master");
 	readonly TextWriter standardOutput = Console.Out;
 
 	protected GameTest()

@@ -376,7 +376,7 @@ public class JobTests : GameTest
 		Assert.False(GameDebugPanel.isNoGuiltyMode);
 		Run("click ExtraFoodMasterLoadButton");
 		Assert.Contains("Loaded FoodMaster: Built-in", console.ToString());
-		File.Copy(Path.Combine(System.AppContext.BaseDirectory, "Resources", "Master", "FoodMaster.json"), Path.Combine(dataPath, "000.json"));
+		File.Copy(Path.Combine(masterPath, "FoodMaster.json"), Path.Combine(dataPath, "000.json"));
 		Run("choose ExtraFoodMasterList 000");
 		Run("click ExtraFoodMasterLoadButton");
 		Assert.Contains("Loaded FoodMaster:000.json", console.ToString());

@@ -237,7 +237,7 @@ public class ServiceTests : GameTest
 		List<FoodData> foods = FoodDataModel.Foods.Values.ToList();
 		Directory.CreateDirectory(dataPath);
 		File.WriteAllText(Path.Combine(dataPath, "broken.json"), "[{\"foodId\": 1,");
-		File.Copy(Path.Combine(AppContext.BaseDirectory, "Resources", "Master", "FoodMaster.json"), Path.Combine(dataPath, "001.json"));
+		File.Copy(Path.Combine(masterPath, "FoodMaster.json"), Path.Combine(dataPath, "001.json"));
 
 		Assert.Contains("LoadExtraFoodMaster failed", LoadExtraFoodMaster("missing.json"));
 		Assert.Contains("ExtraFoodMaster parse error.", LoadExtraFoodMaster("broken.json"));
@@ -248,12 +248,11 @@ public class ServiceTests : GameTest
 	[Fact]
 	public void MissingCommentFilesAreReportedAndLeaveNoComments()
 	{
-		string master = Path.Combine(AppContext.BaseDirectory, "Resources", "Master");
 		string[] files = { "CustomerCutInComment", "CustomerResultComment" };
 		Type[] models = { typeof(CustomerCutInCommentDataModel), typeof(CustomerResultCommentDataModel) };
 		foreach (string file in files)
 		{
-			File.Move(Path.Combine(master, file + ".json"), Path.Combine(master, file + ".moved"));
+			File.Move(Path.Combine(masterPath, file + ".json"), Path.Combine(masterPath, file + ".moved"));
 		}
 		try
 		{
@@ -267,7 +266,7 @@ public class ServiceTests : GameTest
 		{
 			foreach (string file in files)
 			{
-				File.Move(Path.Combine(master, file + ".moved"), Path.Combine(master, file + ".json"));
+				File.Move(Path.Combine(masterPath, file + ".moved"), Path.Combine(masterPath, file + ".json"));
 			}
 			Reload(models);
 		}
