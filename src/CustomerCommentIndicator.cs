@@ -62,7 +62,7 @@ public class CustomerCommentIndicator : MonoBehaviour
 								commentFrame.alpha = 0;
 						});
 						seq.Play();
-						NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/" + SE_SHOW_COMMENT));
+						NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + SE_SHOW_COMMENT));
 						// Each comment takes about 4.2s (0.3+0.3+3+0.3+0.3) before the next is
 						// dequeued.
 						yield return StartCoroutine(seq.WaitForCompletion());

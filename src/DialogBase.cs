@@ -149,7 +149,7 @@ public class DialogBase : DnMonoBehaviour
             HOTween.To(background, 0.3f, new TweenParms().Prop("alpha", 0.5f));
         }
 
-        NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/" + POPUP_SE));
+        NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + POPUP_SE));
     }
 
     protected virtual void CloseEffect(System.Action onFinished)

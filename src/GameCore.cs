@@ -32,11 +32,11 @@ public class GameCore : DnMonoBehaviour
 				return;
 
 			if (_gameState == GameState.Playing)
-				BgmManager.Play("Sounds/BGM/mashi_main", false, 0.7f);
+				BgmManager.Play(Const.GAME_MAIN_BGM_PATH, false, 0.7f);
 			else if (_gameState == GameState.Complete)
-				BgmManager.Play("Sounds/BGM/mashi_result", false, 0.7f);
+				BgmManager.Play(Const.RESULT_BGM_PATH, false, 0.7f);
 			else if (_gameState == GameState.Viewing)
-				BgmManager.Play("Sounds/BGM/mashi_result", false, 0.5f);	// NOTE: Viewing時はLowPassFilterがかかり音が篭っていて変なのでボリュームを下げる。
+				BgmManager.Play(Const.RESULT_BGM_PATH, false, 0.5f);	// NOTE: Viewing時はLowPassFilterがかかり音が篭っていて変なのでボリュームを下げる。
 			else
 				BgmManager.Stop();
 		}
@@ -191,12 +191,12 @@ public class GameCore : DnMonoBehaviour
 	{
 		// Stock slots start at 0. SwapCurrentFoodForStockFood treats an id of 0 or less as an
 		// empty slot.
-		StockFoodIdList = new int[ 1 ];
+		StockFoodIdList = new int[ Const.STOCK_FOOD_NUM ];
 		FoodPrefabList = new Dictionary<int, Transform> ();
 		AvailableFoods = new Dictionary<int, FoodData> ();
 		ThrowedFoodReferences = new List<GeneralFood> ();
 		// Indexed by FoodData.rarity, so rarities must lie in 0..2.
-		totalAppearRate = new int[3];
+		totalAppearRate = new int[Const.RARITY_NUM];
 	}
 	
 	/// <summary>
@@ -249,7 +249,7 @@ public class GameCore : DnMonoBehaviour
 		MainCameraPivot.position = new Vector3(0f, Mathf.Round(ThrowObjectParent.position.y), 0f);
 		mainCamera.transform.localPosition = new Vector3 (0f, 0f, -10f);
 		
-		float cameraAngle = 30f;
+		float cameraAngle = Const.INIT_CAMERA_BASE_ANGLE;
 		RotateCamera(new Vector3(cameraAngle, 0f, 0f));
 
 		yield return StartCoroutine(gameUI.StartGameStartCutIn(GameData.CustomerID, CustomerCutInCommentDataModel.Comment[GameData.CustomerID], GameData.TargetCalorie));
@@ -284,7 +284,7 @@ public class GameCore : DnMonoBehaviour
 		// physics update, every older food is made kinematic. This caps the physics work per
 		// frame, whatever the pile size or frame rate.
 		for (int i = ThrowedFoodReferences.Count - 1; i >= 0 ; i--) {
-			if (updateNum > 40) {
+			if (updateNum > Const.ACTIVE_FOOD_NUM_FOR_PERFORMANCE) {
 				// NOTE: ドンブリの下に落ちていったオブジェクトに物理演算をさせない。
 				ThrowedFoodReferences[i].SetIsKinematicForPerformance(true);
 			}
@@ -297,7 +297,7 @@ public class GameCore : DnMonoBehaviour
 
 		// Drops are gathered for 0.5 s after the first one and then applied as a single guilt hit.
 		// A chain of falling foods therefore counts once, not once per food.
-		if (guiltyStackingTime > 0.0f && (Time.time - guiltyStackingTime > 0.5f)) {
+		if (guiltyStackingTime > 0.0f && (Time.time - guiltyStackingTime > Const.CONTINUOUS_GUILTY_BLOCK_TIME)) {
 			AddStackedGuiltyPoint();
 		}
 	}
@@ -348,23 +348,23 @@ public class GameCore : DnMonoBehaviour
 		}
 
 		// 終了条件
-		if (GameData.RamenHeight * 10f >= 10000f) {
+		if (GameData.RamenHeight * Const.RAMEN_HEIGHT_SCALING >= Const.FORCE_END_HEIGHT) {
 			// 上限の高さに到達した場合は、強制終了.
 			gameUI.ShowCustomerComment(DnLocalizationManager.Get("reach_force_end_height"));
 			Finish();
 		}
-		else if (GameData.RamenHeight * 10f >= GameData.NextTargetHeight) {
+		else if (GameData.RamenHeight * Const.RAMEN_HEIGHT_SCALING >= GameData.NextTargetHeight) {
 			gameUI.ShowCustomerComment(DnLocalizationManager.Get("reach_target_height_message", GameData.NextTargetHeight));
 			GameData.CurrentLevel++;
-			// Every level-up makes 106 the next food, replacing the random pick.
-			NextFoodId = 106;
+			// Every level-up makes the abura the next food, replacing the random pick.
+			NextFoodId = Const.ABURA_ID;
 
 			// 次のターゲット高さを更新する
 			// 100に、レベルごとに20ずつ増える幅を加算
-			GameData.NextTargetHeight += (int)(100f + 20f * (GameData.CurrentLevel - 1));
+			GameData.NextTargetHeight += (int)(Const.GIVE_ABURA_HEIGHT_INTERVAL + 20f * (GameData.CurrentLevel - 1));
 			// Once the next target is above the 10000 cap, it can never be reached, so its labels
 			// are hidden.
-			if (GameData.NextTargetHeight > 10000)
+			if (GameData.NextTargetHeight > Const.FORCE_END_HEIGHT)
 				gameUI.HideTargetHeightLabels();
 			
 			// Each level-up pushes the camera 2 units back. Foods also grow with the level, so the
@@ -397,10 +397,10 @@ public class GameCore : DnMonoBehaviour
 			customerId = UserDataModel.CurrentCustomer;
 		}
 
-		// The calorie target is the threshold of entry 5 in the customer's data, so every customer
-		// needs at least six entries.
-		int targetCalorie = CustomerResultCommentDataModel.CustomerData[customerId][5].threshold;
-		GameData = new GameDataModel (500, 100f, 50, customerId, targetCalorie);
+		// The calorie target is the threshold of rank CUSTOMER_UNLOCK_RANK (5) in the customer's
+		// data, so every customer needs at least six entries.
+		int targetCalorie = CustomerResultCommentDataModel.CustomerData[customerId][Const.CUSTOMER_UNLOCK_RANK].threshold;
+		GameData = new GameDataModel (Const.INIT_TOTAL_CALORIE, Const.MAX_GUILTY_POINT, Const.FIRST_GIVE_ABURA_HEIGHT, customerId, targetCalorie);
 		
 		// ゲーム開始時のネクストを決定
 		NextFoodId = SelectRandomFoodID();
@@ -459,10 +459,10 @@ public class GameCore : DnMonoBehaviour
 		int rarity;
 		// A rarity is drawn first. Rarity 2 gets 2%, and rarity 1 gets about 8% more (up to 0.1).
 		// If a rarity has no available foods, its share falls through to a lower rarity.
-		if (totalAppearRate [2] > 0 && prob1 <= 0.02f) {
+		if (totalAppearRate [2] > 0 && prob1 <= Const.RARITY2_APPEAR_RATE) {
 			rarity = 2;
 		}
-		else if (totalAppearRate [1] > 0 && prob1 <= 0.099999994f) {
+		else if (totalAppearRate [1] > 0 && prob1 <= Const.RARITY2_APPEAR_RATE + Const.RARITY1_APPEAR_RATE) {
 			rarity = 1;
 		}
 		else {
@@ -508,7 +508,7 @@ public class GameCore : DnMonoBehaviour
 	private void RotateCamera(Vector3 angleDelta)
 	{
 		// Both branches give 50 degrees, so Playing and Viewing share the same pitch limit.
-		float maxRotateAngle = GameState == GameState.Viewing ? 50f : 50f;
+		float maxRotateAngle = GameState == GameState.Viewing ? Const.CAMERA_TILT_ANGLE_MAX_IN_VIEWING_MODE : Const.CAMERA_TILT_ANGLE_MAX_IN_GAME;
 		// カメラの縦回転が上限を超えた場合でかつドンブリの高さがカメラの高さを超えた場合に上昇させる.
 		if (angleDelta.x > 0 && currentCameraAngles.x + angleDelta.x >= maxRotateAngle) {
 			if (MainCameraPivot.position.y + angleDelta.x <= GameData.RamenHeight) {
@@ -522,7 +522,7 @@ public class GameCore : DnMonoBehaviour
 		}
 		
 		// カメラの縦回転が下限を超えた場合でかつカメラピボットが最低高さを超えた場合に下降させる.
-		if (angleDelta.x < 0 && currentCameraAngles.x + angleDelta.x <= 10f) {
+		if (angleDelta.x < 0 && currentCameraAngles.x + angleDelta.x <= Const.CAMERA_TILT_ANGLE_MIN) {
 			if (MainCameraPivot.position.y + angleDelta.x >= ThrowObjectParent.position.y) {
 				MainCameraPivot.Translate (new Vector3(0f, angleDelta.x / 10f, 0f), Space.World);
 				isCameraPlacedTop = false;
@@ -566,15 +566,15 @@ public class GameCore : DnMonoBehaviour
 		float cameraZ = targetPoint.magnitude;
 		
 		// レベルに応じた最大距離
-		float baseViewMaxDistance = 10f + 2f * GameData.CurrentLevel;
+		float baseViewMaxDistance = Const.CAMERA_ZOOM_DISTANCE_MAX_IN_GAME + 2f * GameData.CurrentLevel;
 
 		// 観賞モードの場合はラーメンのサイズに応じて最大距離を設定する。プレイ中の場合はレベルに応じた最大距離。
-		float viewMaxDistance = GameState == GameState.Playing ? baseViewMaxDistance : Mathf.Min (150f, 8f + GameData.RamenHeight);
+		float viewMaxDistance = GameState == GameState.Playing ? baseViewMaxDistance : Mathf.Min (Const.CAMERA_ZOOM_DISTANCE_MAX_IN_VIEWING_MODE, Const.INIT_CAMERA_BASE_DISTANCE + GameData.RamenHeight);
 		
 		// The distance is clamped to 5..viewMaxDistance by rescaling the local offset, which keeps
 		// the viewing direction.
-		if (delta > 0.0f && cameraZ <= 5f) {
-			mainCamera.transform.localPosition = mainCamera.transform.localPosition.normalized * 5f;
+		if (delta > 0.0f && cameraZ <= Const.CAMERA_ZOOM_DISTANCE_MIN) {
+			mainCamera.transform.localPosition = mainCamera.transform.localPosition.normalized * Const.CAMERA_ZOOM_DISTANCE_MIN;
 		}
 		else if (delta < 0.0f && cameraZ >= viewMaxDistance) {
 			mainCamera.transform.localPosition = mainCamera.transform.localPosition.normalized * viewMaxDistance;
@@ -594,7 +594,7 @@ public class GameCore : DnMonoBehaviour
 			return;
 
 		// 前の食品を落としてから一定時間が経過していたら投げることができるという制御
-		if (elaspedTimeFromPreviousThrow < 0.5f)
+		if (elaspedTimeFromPreviousThrow < Const.CONTINUOUS_THROW_BLOCK_TIME)
 			return;
 
 		elaspedTimeFromPreviousThrow = 0f;
@@ -636,11 +636,11 @@ public class GameCore : DnMonoBehaviour
 		generatedFood.parent = ThrowObjectParent.transform;
 		// Size and mass grow 30% per level. For example, level 2 gives a scale of 1.6 and 1.6
 		// times the base mass.
-		generatedFood.localScale = Vector3.one + Vector3.one * 0.3f * GameData.CurrentLevel;
+		generatedFood.localScale = Vector3.one + Vector3.one * Const.LEVELUP_FOODSIZE_SCALING * GameData.CurrentLevel;
 		
 		FoodData foodData = AvailableFoods[NextFoodId];
 		
-		float mass = foodData.mass + foodData.mass * 0.3f * GameData.CurrentLevel;
+		float mass = foodData.mass + foodData.mass * Const.LEVELUP_FOODSIZE_SCALING * GameData.CurrentLevel;
 		
 		GeneralFood food = generatedFood.GetComponent<GeneralFood> ();
 		
@@ -712,7 +712,7 @@ public class GameCore : DnMonoBehaviour
 		gameUI.UpdateGuiltyIndicatorValue(GameData.GuiltyPoint / GameData.LimitGuiltyPoint);
 		
 		// 効果音
-		NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/recover"));
+		NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + SE_RECOVER));
 	}
 	
 	/// <summary>
@@ -758,7 +758,7 @@ public class GameCore : DnMonoBehaviour
 		Vector3 forward = directionTowardsCloseupTarget.normalized;
 		// The pivot position is captured now and restored when the cut-in ends.
 		Vector3 currentCameraPosition = MainCameraPivot.position;
-		Vector3 targetPosition = directionTowardsCloseupTarget + forward * 2f;
+		Vector3 targetPosition = directionTowardsCloseupTarget + forward * Const.FALLED_OBJECT_CLOSEUP_DISTANCE;
 		cameraLookAtTarget = closeupTarget;
 
 		// The tweens ignore timeScale, so the close-up runs at full speed even if time is slowed.
@@ -842,7 +842,7 @@ public class GameCore : DnMonoBehaviour
 		GameState = GameState.Gameover;
 		
 		// 罪悪度についてのSE
-		NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/guilty_end"));
+		NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + SE_GUILTY_END));
 
 		yield return StartCoroutine(gameUI.ShowGameOverTextImage());
 
@@ -878,7 +878,7 @@ public class GameCore : DnMonoBehaviour
 		GameState = GameState.Gameover;
 		
 		// 終了のSE
-		NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/finish"));
+		NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + SE_FINISH));
 
 		yield return StartCoroutine(gameUI.ShowFinishTextImage());
 		
@@ -948,8 +948,8 @@ public class GameCore : DnMonoBehaviour
 		mainCamera.cullingMask &= ~(1 << LayerMask.NameToLayer("Background")); 
 		mainCamera.clearFlags = CameraClearFlags.Depth;
 
-		float cameraAngle = 30f;
-		Vector3 cameraPosition = Util.SetZ (Vector3.zero, - 8f - GameData.RamenHeight);
+		float cameraAngle = Const.INIT_CAMERA_BASE_ANGLE;
+		Vector3 cameraPosition = Util.SetZ (Vector3.zero, - Const.INIT_CAMERA_BASE_DISTANCE - GameData.RamenHeight);
 		Quaternion cameraRotation = Quaternion.Euler(new Vector3(cameraAngle, MainCameraPivot.rotation.eulerAngles.y + 30, 0f));
 		bool isUserTapped = false;
 
@@ -1168,7 +1168,7 @@ public class GameCore : DnMonoBehaviour
 				continue;
 			}
 
-			string foodResourcePath = "Prefabs/Foods/" + foodData.foodId;
+			string foodResourcePath = Const.FOOD_PREFABS_FOLDER_PATH + foodData.foodId;
 			GameObject foodResource = Resources.Load(foodResourcePath) as GameObject;
 			
 			if(foodResource == null)

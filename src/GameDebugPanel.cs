@@ -66,7 +66,7 @@ public class GameDebugPanel : MonoBehaviour
         extraFoodMasterPathList.items.Clear();
         extraFoodMasterPathList.items.Add("Built-in");
         // Eight numbered files, e.g. 000.json to 007.json, after the Built-in entry.
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < Const.DEBUG_EXTRA_FOOD_MASTER_NUM; i++)
         {
             extraFoodMasterPathList.items.Add(i.ToString("000") + ".json");
         }
@@ -214,7 +214,7 @@ public class GameDebugPanel : MonoBehaviour
         if (!Debug.isDebugBuild) { return; }
 
         string selectPath = extraFoodMasterPathList.value;
-        StartCoroutine(LoadExtraFoodMaster(string.Empty + selectPath));
+        StartCoroutine(LoadExtraFoodMaster(selectPath));
     }
 
     public void OnClick1000cmButton()

@@ -79,11 +79,11 @@ public class GameStartCutIn : MonoBehaviour {
 		seq.Insert(1f, HOTween.To(nameLabel, 0.3f, new TweenParms().NewProp("alpha", 1).Ease(EaseType.Linear)));
 		seq.InsertCallback(1.5f, () => {
 			bubbleSprite.alpha = 1f;
-			NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/" + SHOW_SERIF_SE));
+			NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + SHOW_SERIF_SE));
 		});
 		seq.Insert(1.5f, HOTween.To(bubbleSprite.transform, 1f, new TweenParms().NewProp("localScale", Vector3.one).Ease(EaseType.EaseOutElastic)));
 
-		NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/" + SHOW_CHARACTER_SE));
+		NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + SHOW_CHARACTER_SE));
 
 		seq.Play();
 

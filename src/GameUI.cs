@@ -264,7 +264,7 @@ public class GameUI : MonoBehaviour
 				cutinTargetCalorie.text = targetCalorie.ToString();
 				cutinTargetCalorieIndicator.alpha = 0;
 
-				Transform cutin = Instantiate(Resources.Load<Transform>("Prefabs/CutIn/" + customerId)) as Transform;
+				Transform cutin = Instantiate(Resources.Load<Transform>(Const.CUTIN_PREFABS_FOLDER_PATH + customerId)) as Transform;
 				cutin.parent = cutinContainer;
 				cutin.localScale = Vector3.one;
 				cutin.GetComponent<UIWidget>().SetAnchor(cutinContainer);

@@ -81,7 +81,7 @@ public class GeneralFood : MonoBehaviour
     protected void Update()
     {
         // Anything below height 1 counts as fallen, whatever its state.
-        if (transform.position.y < 1f)
+        if (transform.position.y < Const.THROWED_OBJECT_PURGE_BOTTOM)
         {
             Falled();
             return;
@@ -114,7 +114,7 @@ public class GeneralFood : MonoBehaviour
         float sqrDistance = transform.position.x * transform.position.x + transform.position.z * transform.position.z;
         // Only a drop of more than 10 below the throw height combined with a horizontal distance
         // over 10 from the centre axis (squared 100) counts as a fall.
-        if (initHeight - lastHeight > 10f && sqrDistance > 100f)
+        if (initHeight - lastHeight > Const.THROWED_OBJECT_PURGE_HEIGHT_DIFF && sqrDistance > Const.THROWED_OBJECT_PURGE_RADIUS * Const.THROWED_OBJECT_PURGE_RADIUS)
         {
             Falled();
         }
@@ -233,7 +233,7 @@ public class GeneralFood : MonoBehaviour
         }
 
         int layerMask = 1 << Const.STACKED_FOOD_LAYER_ID;
-        Collider[] nearColliders = Physics.OverlapSphere(transform.position, 5f, layerMask);
+        Collider[] nearColliders = Physics.OverlapSphere(transform.position, Const.MERGE_CHECK_RADIUS, layerMask);
         var bodies = new List<Rigidbody>();
         foreach (var nearCollider in nearColliders)
         {
@@ -251,7 +251,7 @@ public class GeneralFood : MonoBehaviour
             return food == null ? true : !food.IsStacked;
         });
         // Merging is skipped unless at least four other stacked bodies are nearby.
-        if (bodies.Count < 4)
+        if (bodies.Count < Const.MERGE_CHECK_FOOD_NUM)
         {
             return false;
         }

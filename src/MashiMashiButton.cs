@@ -104,7 +104,7 @@ public class MashiMashiButton : MonoBehaviour
             if (onClickSound != null)
             {
                 UIPlaySoundEx uiPlaySoundEx = gameObject.AddComponent<UIPlaySoundEx>();
-                uiPlaySoundEx.audioClip = Resources.Load<AudioClip>("Sounds/SE/" + onClickSound);
+                uiPlaySoundEx.audioClip = Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + onClickSound);
                 uiPlaySoundEx.trigger = UIPlaySound.Trigger.OnClick;
             }
         }

@@ -93,7 +93,7 @@ public class MashiMashiDebug : MonoBehaviour
         // create extra FoodMaster path list.
         extraFoodMasterPathList.items.Clear();
         extraFoodMasterPathList.items.Add("Built-in");
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < Const.DEBUG_EXTRA_FOOD_MASTER_NUM; i++)
         {
             extraFoodMasterPathList.items.Add(i.ToString("000") + ".json");
         }
@@ -164,7 +164,7 @@ public class MashiMashiDebug : MonoBehaviour
     {
         if (!Debug.isDebugBuild) { return; }
 		string selectPath = extraFoodMasterPathList.value;
-        StartCoroutine(LoadExtraFoodMaster(string.Empty + selectPath));
+        StartCoroutine(LoadExtraFoodMaster(selectPath));
     }
 
     public void OnClickBackButton()

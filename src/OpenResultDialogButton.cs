@@ -13,7 +13,7 @@ public class OpenResultDialogButton : DnMonoBehaviour
 	/// Cycles through customer IDs 101 to 108 on each click, so every result dialog can be
 	/// previewed.
 	/// </summary>
-	static int chara = 101;
+	static int chara = Const.FIRST_CUSTOMER_ID;
 	public void OnClick()
 	{
 		Transform instance = Instantiate(dialogPrefab) as Transform;
@@ -28,7 +28,7 @@ public class OpenResultDialogButton : DnMonoBehaviour
 		gameData.TotalCalorie = Random.Range(500, 5000);
 		gameData.CustomerID = chara;
 		chara++;
-		if (chara > 108) { chara = 101; }
+		if (chara > Const.LAST_CUSTOMER_ID) { chara = Const.FIRST_CUSTOMER_ID; }
 		gameData.RamenHeight = Random.Range(50, 200);
 		gameData.AddThrowCount(101, Random.Range(0, 30));
 		gameData.AddThrowCount(104, Random.Range(0, 30));

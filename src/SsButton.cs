@@ -76,11 +76,11 @@ public class SsButton : MonoBehaviour
 												Application.temporaryCachePath + "/" + imageFileName,
 												delegate {
 														//特殊「ウマ味ラーメン」初取得の場合の処理
-														if (!UserDataModel.UnlockedFood.Contains(108)) {
-																UserDataModel.UnlockFood(108);
+														if (!UserDataModel.UnlockedFood.Contains(Const.SHARE_INCENTIVE_FOOD_ID)) {
+																UserDataModel.UnlockFood(Const.SHARE_INCENTIVE_FOOD_ID);
 																//解除報告
 																var unlockedList = new List<int>();
-																unlockedList.Add(108);
+																unlockedList.Add(Const.SHARE_INCENTIVE_FOOD_ID);
 																string PATH_UNLOCK = "Prefabs/UI/UnlockNotice";
 																Transform unlock = Instantiate(Resources.Load(PATH_UNLOCK, typeof(Transform))) as Transform;
 																unlock.parent = captureDialog.transform.parent;

@@ -23,7 +23,7 @@ public class Thank4Playing: DialogBase
 		{
 				base.Open();
 				//ここで音を流す
-				NGUITools.PlaySound(Resources.Load<AudioClip>("Sounds/SE/" + CONGRATULATION_SE));
+				NGUITools.PlaySound(Resources.Load<AudioClip>(Const.SE_FOLDER_PATH + CONGRATULATION_SE));
 		}
 
 		#endregion
