@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Holoville.HOTween;
 
 public class CustomerCommentIndicator : MonoBehaviour
 {
@@ -39,7 +40,7 @@ public class CustomerCommentIndicator : MonoBehaviour
 				isPlaying = true;
 				while (messages.Count > 0) {
 						string comment = messages.Dequeue();
-						var seq = new Holoville.HOTween.Sequence(new Holoville.HOTween.SequenceParms().IntId(transform.GetInstanceID()));
+						var seq = new Sequence(new SequenceParms().IntId(transform.GetInstanceID()));
 
 						commentLabel.text = comment;
 						commentLabel.width = commentFrame.width - 10; //吹き出し幅と釣り合わないので-10している
@@ -52,11 +53,11 @@ public class CustomerCommentIndicator : MonoBehaviour
 						// frame-width to the right.
 						commentLabel.transform.localPosition = Util.SetX(Vector3.zero, -commentFrame.width);
 
-						seq.Append(Holoville.HOTween.HOTween.To(commentFrame.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localScale", Vector3.one).Ease(Holoville.HOTween.EaseType.Linear)));
-						seq.Append(Holoville.HOTween.HOTween.To(commentLabel.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localPosition", Vector3.zero).Ease(Holoville.HOTween.EaseType.Linear)));
+						seq.Append(HOTween.To(commentFrame.transform, 0.3f, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.Linear)));
+						seq.Append(HOTween.To(commentLabel.transform, 0.3f, new TweenParms().Prop("localPosition", Vector3.zero).Ease(EaseType.Linear)));
 						seq.AppendInterval(3);
-						seq.Append(Holoville.HOTween.HOTween.To(commentLabel.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localPosition", Util.SetX(Vector3.zero, commentFrame.width)).Ease(Holoville.HOTween.EaseType.Linear)));
-						seq.Append(Holoville.HOTween.HOTween.To(commentFrame.transform, 0.3f, new Holoville.HOTween.TweenParms().Prop("localScale", Util.SetY(Vector3.one, 0)).Ease(Holoville.HOTween.EaseType.Linear)));
+						seq.Append(HOTween.To(commentLabel.transform, 0.3f, new TweenParms().Prop("localPosition", Util.SetX(Vector3.zero, commentFrame.width)).Ease(EaseType.Linear)));
+						seq.Append(HOTween.To(commentFrame.transform, 0.3f, new TweenParms().Prop("localScale", Util.SetY(Vector3.one, 0)).Ease(EaseType.Linear)));
 						seq.AppendCallback(() =>
 						{
 								commentFrame.alpha = 0;

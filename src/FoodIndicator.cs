@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Holoville.HOTween;
 
 public class FoodIndicator : MonoBehaviour
 {
@@ -23,9 +24,9 @@ public class FoodIndicator : MonoBehaviour
 		{
 				// Finishing the previous pop first stops a rapid second call from stacking scale
 				// tweens on the same transform.
-				Holoville.HOTween.HOTween.Complete(tweenId);
+				HOTween.Complete(tweenId);
 
-				Holoville.HOTween.HOTween.From(foodSprite.transform, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("localScale", Vector3.one * 0.3f).Ease(Holoville.HOTween.EaseType.EaseOutElastic).UpdateType(Holoville.HOTween.UpdateType.TimeScaleIndependentUpdate));
+				HOTween.From(foodSprite.transform, 1, new TweenParms().IntId(tweenId).Prop("localScale", Vector3.one * 0.3f).Ease(EaseType.EaseOutElastic).UpdateType(UpdateType.TimeScaleIndependentUpdate));
 				foodSprite.alpha = 1;
 
 				foodSprite.spriteName = foodId.ToString();

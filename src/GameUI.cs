@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Holoville.HOTween;
 
 public class GameUI : MonoBehaviour
 {
@@ -137,14 +138,14 @@ public class GameUI : MonoBehaviour
 
 				// Completing pending tweens snaps any running effect to its end before the reset
 				// below, so retriggers restart cleanly.
-				Holoville.HOTween.HOTween.Complete(tweenId);
+				HOTween.Complete(tweenId);
 
 				guiltyEffectSprite.alpha = 1;
 				guiltyEffectSprite.transform.localScale = Vector3.one * 0.1f;
 
-				Holoville.HOTween.HOTween.To(guiltyEffectSprite.transform, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("localScale", Vector3.one).Ease(Holoville.HOTween.EaseType.EaseOutElastic));
+				HOTween.To(guiltyEffectSprite.transform, 1, new TweenParms().IntId(tweenId).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutElastic));
 				// Scale and fade share the ID; the fade starts at 0.5s and both end at 1s.
-				Holoville.HOTween.HOTween.To(guiltyEffectSprite, 0.5f, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 0).Delay(0.5f).Ease(Holoville.HOTween.EaseType.Linear));
+				HOTween.To(guiltyEffectSprite, 0.5f, new TweenParms().IntId(tweenId).Prop("alpha", 0).Delay(0.5f).Ease(EaseType.Linear));
 
 				NGUITools.PlaySound(se_guilty);
 		}
@@ -153,16 +154,16 @@ public class GameUI : MonoBehaviour
 		{
 				finishTextSprite.gameObject.SetActive(true);
 				int tweenId = finishTextSprite.GetInstanceID();
-				Holoville.HOTween.HOTween.Complete(tweenId);
+				HOTween.Complete(tweenId);
 
 				finishTextSprite.transform.localScale = Vector3.one * 0.1f;
 				finishTextSprite.alpha = 1;
 
 				// Runs 1s grow, 2s hold and 0.3s fade, so the caller waits about 3.3s.
-				var seq = new Holoville.HOTween.Sequence();
-				seq.Append(Holoville.HOTween.HOTween.To(finishTextSprite.transform, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("localScale", Vector3.one).Ease(Holoville.HOTween.EaseType.EaseOutBack)));
+				var seq = new Sequence();
+				seq.Append(HOTween.To(finishTextSprite.transform, 1, new TweenParms().IntId(tweenId).Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack)));
 				seq.AppendInterval(2);
-				seq.Append(Holoville.HOTween.HOTween.To(finishTextSprite, 0.3f, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 0).Ease(Holoville.HOTween.EaseType.Linear)));
+				seq.Append(HOTween.To(finishTextSprite, 0.3f, new TweenParms().IntId(tweenId).Prop("alpha", 0).Ease(EaseType.Linear)));
 				seq.AppendCallback(() =>
 				{
 						finishTextSprite.gameObject.SetActive(false);
@@ -182,20 +183,20 @@ public class GameUI : MonoBehaviour
 				gameoverTextSprite.gameObject.SetActive(true);
 				int tweenId = gameoverTextSprite.GetInstanceID();
 
-				Holoville.HOTween.HOTween.Complete(tweenId);
+				HOTween.Complete(tweenId);
 
 				gameoverTextSprite.alpha = 0;
 
-				var seq = new Holoville.HOTween.Sequence();
+				var seq = new Sequence();
 				// The text rises 50 units into place while fading in over the same second.
 				var fromPosition = gameoverTextSprite.transform.localPosition - new Vector3(0, 50, 0);
 
-				seq.Insert(0.0f, Holoville.HOTween.HOTween.From(gameoverTextSprite.transform, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("localPosition", fromPosition).Ease(Holoville.HOTween.EaseType.EaseOutBack)));
-				seq.Insert(0.0f, Holoville.HOTween.HOTween.To(gameoverTextSprite, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(Holoville.HOTween.EaseType.Linear)));
+				seq.Insert(0.0f, HOTween.From(gameoverTextSprite.transform, 1, new TweenParms().IntId(tweenId).Prop("localPosition", fromPosition).Ease(EaseType.EaseOutBack)));
+				seq.Insert(0.0f, HOTween.To(gameoverTextSprite, 1, new TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(EaseType.Linear)));
 
 				seq.AppendInterval(2);
 
-				seq.Append(Holoville.HOTween.HOTween.To(gameoverTextSprite, 0.5f, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 0).Ease(Holoville.HOTween.EaseType.Linear)));
+				seq.Append(HOTween.To(gameoverTextSprite, 0.5f, new TweenParms().IntId(tweenId).Prop("alpha", 0).Ease(EaseType.Linear)));
 				seq.Play();
 
 				while (!seq.isComplete) {
@@ -213,21 +214,21 @@ public class GameUI : MonoBehaviour
 				tapToNextText.gameObject.SetActive(true);
 				int tweenId = completeTextSprite.GetInstanceID();
 
-				Holoville.HOTween.HOTween.Complete(tweenId);
+				HOTween.Complete(tweenId);
 
 				completeTextSprite.alpha = 0;
 				tapToNextText.alpha = 0;
 
-				Holoville.HOTween.HOTween.To(completeTextSprite, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(Holoville.HOTween.EaseType.Linear));
+				HOTween.To(completeTextSprite, 1, new TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(EaseType.Linear));
 				// Loops forever as a yoyo after a 3s delay, until HideCompleteTextImage kills it.
-				Holoville.HOTween.HOTween.To(tapToNextText, 1, new Holoville.HOTween.TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(Holoville.HOTween.EaseType.EaseOutCubic).Delay(3).Loops(-1, Holoville.HOTween.LoopType.Yoyo));
+				HOTween.To(tapToNextText, 1, new TweenParms().IntId(tweenId).Prop("alpha", 1).Ease(EaseType.EaseOutCubic).Delay(3).Loops(-1, LoopType.Yoyo));
 		}
 
 		public void HideCompleteTextImage()
 		{
 				completeTextSprite.gameObject.SetActive(false);
 				tapToNextText.gameObject.SetActive(false);
-				Holoville.HOTween.HOTween.Kill(tapToNextText);
+				HOTween.Kill(tapToNextText);
 		}
 
 		public void HideAll()
@@ -279,8 +280,8 @@ public class GameUI : MonoBehaviour
 				yield return StartCoroutine(cutIn.Play(serif));
 
 				cutinTargetCalorieIndicator.alpha = 1;
-				Holoville.HOTween.HOTween.To(cutinTargetCalorieIndicator.transform, 0.2f,
-					new Holoville.HOTween.TweenParms().Prop("localScale", Vector3.one).Ease(Holoville.HOTween.EaseType.Linear).OnComplete(() =>
+				HOTween.To(cutinTargetCalorieIndicator.transform, 0.2f,
+					new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.Linear).OnComplete(() =>
 					{
 						// The skip button appears only after the target calorie finishes scaling
 						// from 3x to 1x.

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Holoville.HOTween;
 
 public class GiveUpButton : MonoBehaviour
 {
@@ -14,7 +15,7 @@ public class GiveUpButton : MonoBehaviour
 		[SerializeField]
 		private UISprite finishArrowSprite;
 
-		private Holoville.HOTween.Tweener tween;
+		private Tweener tween;
 		private bool whileOpenAnimation;
 		private bool isOpening;
 
@@ -70,7 +71,7 @@ public class GiveUpButton : MonoBehaviour
 
 				// Relative move: the execute button slides 107 units right of the give-up button's
 				// position.
-				tween = Holoville.HOTween.HOTween.To(giveupExecuteButton.transform, 0.3f, new Holoville.HOTween.TweenParms().NewProp("localPosition", new Vector3(107, 0, 0), true));
+				tween = HOTween.To(giveupExecuteButton.transform, 0.3f, new TweenParms().NewProp("localPosition", new Vector3(107, 0, 0), true));
 
 				while(!tween.isComplete) {
 						yield return null;
@@ -99,7 +100,7 @@ public class GiveUpButton : MonoBehaviour
 				// button.
 				giveupButton.transform.localPosition = giveupExecuteButton.transform.localPosition;
 
-				tween = Holoville.HOTween.HOTween.To(giveupButton.transform, 0.1f, new Holoville.HOTween.TweenParms().NewProp("localPosition", giveupCancelButton.transform.localPosition));
+				tween = HOTween.To(giveupButton.transform, 0.1f, new TweenParms().NewProp("localPosition", giveupCancelButton.transform.localPosition));
 
 				while(!tween.isComplete) {
 						yield return null;
