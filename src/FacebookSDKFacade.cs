@@ -604,8 +604,8 @@ public class FacebookSDKFacade : MonoBehaviour {
             activePermissions = new HashSet<string>();
         }
         activePermissions.Clear();
-        foreach (var hoge in permissions) {
-            activePermissions.Add(hoge);
+        foreach (var permission in permissions) {
+            activePermissions.Add(permission);
         }
     }
 
@@ -1068,16 +1068,16 @@ public class FacebookSDKFacade : MonoBehaviour {
 
         var responseObject = Json.Deserialize(response) as Dictionary<string, object>;
 
-        object scoresH;
+        object permissionsH;
         var hashArray = new List<object>();
         // A response without "data" yields an empty set, and that set fails any non-empty scope
         // check.
-        if (responseObject.TryGetValue("data", out scoresH)) {
-            hashArray = (List<object>) scoresH;
+        if (responseObject.TryGetValue("data", out permissionsH)) {
+            hashArray = (List<object>) permissionsH;
         }
 
-        foreach (var score in hashArray) {
-            var h = (Dictionary<string, object>)score;
+        foreach (var entry in hashArray) {
+            var h = (Dictionary<string, object>)entry;
             foreach (var key in h.Keys) {
                 // The value is converted to text before parsing, so numbers decoded as long or
                 // double both reach int.Parse in the same way.

@@ -167,7 +167,7 @@ public class GameCore : DnMonoBehaviour
 
 	#region Ramen Data
 	private static bool isAlreadyShowTutorial = false;
-	private float elaspedTimeFromPreviousThrow;		// 前回の描いて落とした時刻から経過した時間
+	private float elapsedTimeFromPreviousThrow;		// 前回の描いて落とした時刻から経過した時間
 	#endregion
 
 	#region for debug
@@ -225,7 +225,7 @@ public class GameCore : DnMonoBehaviour
 		
 		// Screen taps become throws. ThrowObject itself checks the state and the cooldown.
 		userInput.OnClicked += pos => {
-			Ray ray = mainCamera.ScreenPointToRay ((Vector3) pos);
+			Ray ray = mainCamera.ScreenPointToRay (pos);
 			ThrowObject (ray);
 		};
 
@@ -276,7 +276,7 @@ public class GameCore : DnMonoBehaviour
 		if (GameState != GameState.Playing)
 			return;
 
-		elaspedTimeFromPreviousThrow += Time.deltaTime;
+		elapsedTimeFromPreviousThrow += Time.deltaTime;
 		TemporaryMaxHeight = ThrowObjectParent.position.y;
 		
 		int updateNum = 0;
@@ -470,7 +470,7 @@ public class GameCore : DnMonoBehaviour
 		}
 
 		// リストアップした中で決定
-		float target = Random.Range (0.0f, (float)totalAppearRate [rarity]);
+		float target = Random.Range (0.0f, totalAppearRate [rarity]);
 		int threshold = 0;
 		foreach (KeyValuePair<int, FoodData> pair in AvailableFoods) {
 			FoodData foodData = pair.Value;
@@ -594,10 +594,10 @@ public class GameCore : DnMonoBehaviour
 			return;
 
 		// 前の食品を落としてから一定時間が経過していたら投げることができるという制御
-		if (elaspedTimeFromPreviousThrow < Const.CONTINUOUS_THROW_BLOCK_TIME)
+		if (elapsedTimeFromPreviousThrow < Const.CONTINUOUS_THROW_BLOCK_TIME)
 			return;
 
-		elaspedTimeFromPreviousThrow = 0f;
+		elapsedTimeFromPreviousThrow = 0f;
 				
 		Transform throwObject = GenerateFoodPrefab (NextFoodId);
 		throwObject.position = mainCamera.transform.position;
@@ -1063,15 +1063,15 @@ public class GameCore : DnMonoBehaviour
 		gameUI.HideCompleteTextImage();
 		
 		// オブジェクトを結果画面表示用に新しくインスタンス化
-		Transform retult = (Transform)Instantiate(resultDialogPrefab);
-		retult.parent = uiRoot.transform;
-		retult.localScale = Vector3.one;
-		retult.GetComponent<UIWidget>().SetAnchor(uiRoot.transform);
+		Transform dialog = (Transform)Instantiate(resultDialogPrefab);
+		dialog.parent = uiRoot.transform;
+		dialog.localScale = Vector3.one;
+		dialog.GetComponent<UIWidget>().SetAnchor(uiRoot.transform);
 		
 		// ユーザーデータを更新したりアナリティクスを送信するので、ResultPanelのOpen前にSavePlayResults.
 		PlayResults results = GameData.SavePlayResults();
 
-		resultDialog = retult.gameObject.GetComponent<ResultDialog>();
+		resultDialog = dialog.gameObject.GetComponent<ResultDialog>();
 		resultDialog.closeHandler += delegate(bool viewMode, ResultDialog o) {
 			if (viewMode) {
 				StartViewingMode();

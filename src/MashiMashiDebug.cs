@@ -273,29 +273,29 @@ public class MashiMashiDebug : MonoBehaviour
     {
 		if (!Debug.isDebugBuild) { return; }
         string[] valueParams = UIButton.current.name.Split(":".ToCharArray());
-        string targetMassTypeParam = throwNumCheatFoodList.value.Split(":".ToCharArray())[0];
+        string foodIdParam = throwNumCheatFoodList.value.Split(":".ToCharArray())[0];
         string value = valueParams[1];
-        int targetMassType = int.Parse(targetMassTypeParam);
+        int foodId = int.Parse(foodIdParam);
         // A food that has never been thrown has no entry yet, so it starts at 0 before being
         // changed.
-        if (!UserDataModel.ThrowCounts.ContainsKey(targetMassType))
+        if (!UserDataModel.ThrowCounts.ContainsKey(foodId))
         {
-            UserDataModel.ThrowCounts.Add(targetMassType, 0);
+            UserDataModel.ThrowCounts.Add(foodId, 0);
         }
-        int before = UserDataModel.ThrowCounts[targetMassType];
+        int before = UserDataModel.ThrowCounts[foodId];
         if (value == "+1")
         {
-            UserDataModel.ThrowCounts[targetMassType] += 1;
+            UserDataModel.ThrowCounts[foodId] += 1;
         }
         else if (value == "x2")
         {
-            UserDataModel.ThrowCounts[targetMassType] *= 2;
+            UserDataModel.ThrowCounts[foodId] *= 2;
         }
         else if (value == "x10")
         {
-            UserDataModel.ThrowCounts[targetMassType] *= 10;
+            UserDataModel.ThrowCounts[foodId] *= 10;
         }
-        print(FoodDataModel.Foods[targetMassType].name + "ThrowedNum Update: " + before + " => " + UserDataModel.ThrowCounts[targetMassType]);
+        print(FoodDataModel.Foods[foodId].name + "ThrowedNum Update: " + before + " => " + UserDataModel.ThrowCounts[foodId]);
     }
 
     // Utilities

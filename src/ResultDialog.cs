@@ -100,7 +100,7 @@ public class ResultDialog : DialogBase {
 		
 		customerSprite.atlas = customerAtlasPrefab.GetComponent<UIAtlas>();
 		customerSprite.spriteName = "chara_" + model.CustomerID;
-		customerSprite.height = (int)290;
+		customerSprite.height = 290;
 		UISpriteData info = customerSprite.GetAtlasSprite();
 		// Width keeps the sprite's padded aspect at a fixed height of 290, e.g. padded 200x400
 		// gives 290*200/400 = 145; this is integer arithmetic, so it rounds down.
@@ -124,7 +124,6 @@ public class ResultDialog : DialogBase {
 		if (ad == null) {
 			ad = this.transform.parent.gameObject.GetComponentInChildren<MobageAd>();
 			if (ad == null) {
-				UIPanel panel = GetComponent<UIWidget>().panel;
 				string adPrefabPath = "Prefabs/UI/MobageAd";
 				Transform adPrefab = Instantiate(Resources.Load(adPrefabPath, typeof(Transform))) as Transform;
 				ad = adPrefab.GetComponent<MobageAd>();
@@ -498,7 +497,7 @@ public class ResultDialog : DialogBase {
 		HOTween.From(rankingArea, 0.5f, new TweenParms().Prop ("alpha", 0f));
 		HOTween.From(rankingArea.gameObject.transform, 0.5f, new TweenParms().Prop("localScale", Vector3.zero).Ease(EaseType.EaseOutBack));
 		yield return new WaitForSeconds(0.5f);
-		float rankingCellWaitTime = ShowFBRanking();
+		ShowFBRanking();
 	}
 
 	private float ShowFBRanking() {
@@ -520,7 +519,7 @@ public class ResultDialog : DialogBase {
 		while (!canShowRankingArea) {
 			yield return null;	
 		}
-		float rankingCellWaitTime = ShowFBRanking();
+		ShowFBRanking();
 	}
 
 }

@@ -370,7 +370,7 @@ public class UserDataModel : DnSingletonDnMonoBehaviour<UserDataModel>
 		LoadSeData();
 		LoadBgmData();
 		LoadUnlockedFoodData();
-		LoadcurrentCustomerData();
+		LoadCurrentCustomerData();
 		LoadHighScoresData();
 		LoadNeedToUploadFacebookHighScoreData();
 		LoadTotalScoreData();
@@ -518,7 +518,7 @@ public class UserDataModel : DnSingletonDnMonoBehaviour<UserDataModel>
 		ES2.Save(currentCustomer, key);
 	}
 
-	public static void LoadcurrentCustomerData()
+	public static void LoadCurrentCustomerData()
 	{
 		string key = MakeKey(Const.SAVE_DATA_CURRENT_CUSTOMER_FILE, Const.SAVE_DATA_CURRENT_CUSTOMER_TAG, ENCRYPT, ENCRYPT_PASS);
 		if (ES2.Exists(key))
@@ -547,11 +547,11 @@ public class UserDataModel : DnSingletonDnMonoBehaviour<UserDataModel>
 		string key = MakeKey(Const.SAVE_DATA_HIGH_SCORES_FILE, Const.SAVE_DATA_HIGH_SCORES_TAG, ENCRYPT, ENCRYPT_PASS);
 		if (ES2.Exists(key))
 		{
-			List<string> rk = ES2.LoadList<string>(key);
+			List<string> serializedData = ES2.LoadList<string>(key);
 			highScores = new List<RankingData>();
-			foreach (string r in rk)
+			foreach (string data in serializedData)
 			{
-				highScores.Add(new RankingData(r));
+				highScores.Add(new RankingData(data));
 			}
 		}
 		else
